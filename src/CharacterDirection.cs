@@ -1,0 +1,7 @@
+public enum CharacterDirection
+{
+	forward,
+	right,
+	back,
+	left
+}

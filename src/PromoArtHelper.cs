@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// It has no members, so adding this component changes nothing at runtime.
+/// </summary>
+public class PromoArtHelper : MonoBehaviour
+{
+}

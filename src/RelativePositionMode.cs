@@ -1,0 +1,5 @@
+public enum RelativePositionMode
+{
+	RelativeToHeight,
+	RelativeToWidth
+}
