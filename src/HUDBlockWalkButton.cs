@@ -17,7 +17,7 @@ public class HUDBlockWalkButton : HUDModuleBase {
 	public override void FingerDown(int fingerIndex, Vector2 fingerPos) {
 		if(!isDisabled) {
 			buttonModel.animation.Play("LeftButtonDown");
-			targetCharacter.ButtonPressed(true);
+			targetCharacter.SecondButtonPressed(true);
 			AudioManager.Play("buttonPressed", false);
 		}
 	}
@@ -28,13 +28,13 @@ public class HUDBlockWalkButton : HUDModuleBase {
 	public override void FingerUp(int fingerIndex, Vector2 fingerPos, float timeHeldDown) {
 		buttonModel.animation.Play("LeftButtonUp");
 		if(!isDisabled) {
-			targetCharacter.ButtonPressed(false);
+			targetCharacter.SecondButtonPressed(false);
 		}
 	}
 	
 	void OnDisable() {
 		if(targetCharacter != null) {
-			targetCharacter.ButtonPressed(false);
+			targetCharacter.SecondButtonPressed(false);
 		}
 	}
 	
@@ -43,7 +43,7 @@ public class HUDBlockWalkButton : HUDModuleBase {
 	/// </summary>
 	public override void DisableHud() {
 		if(targetCharacter != null) {
-			targetCharacter.ButtonPressed(false);
+			targetCharacter.SecondButtonPressed(false);
 		}
 	}
 }

@@ -40,6 +40,8 @@ public class HUDJoystick : HUDModuleBase {
 	void Update () {
 		
 		float runspeed = distance;
+		// Held left (1) or right (2) outside the dead zone turns a character that turns by steps.
+		targetCharacter.wheelDirection = isDragging && distance >= 0.2f && Mathf.Abs(Mathf.Cos(angle)) > 0.7f ? (Mathf.Cos(angle) < 0 ? 1 : 2) : 0;
 		if (runspeed < 0.2f) {
 			runspeed = 0f;
 		}

@@ -76,6 +76,7 @@ public class StompCharacter : Character {
 	}
 
 	void BreakBlockBelowPoint ( Vector3 point ) {
+		World.Instance.removeBlockAtPosition(point);
 	}
 	
 	void FixedUpdate () {

@@ -28,7 +28,7 @@ public class WorldSaveContainer {
 	/// GameObject.Find, so names must be unique in the scene.
 	/// </summary>
 	[XmlElement("CharacterPositions")]
-	public List<KeyValuePair<string, CharacterPosition>> characterPositions = new List<KeyValuePair<string, CharacterPosition>>();
+	public List<NamedPosition> characterPositions = new List<NamedPosition>();
 
 
 	public WorldSaveContainer () {
@@ -54,7 +54,7 @@ public class WorldSaveContainer {
 			cp.position = c.transform.position;
 			cp.rotation = c.transform.rotation;
 
-			KeyValuePair<string, CharacterPosition> kvp = new KeyValuePair<string, CharacterPosition> (c.name, cp);
+			NamedPosition kvp = new NamedPosition { Key = c.name, Value = cp };
 
 			characterPositions.Add (kvp);
 		}
@@ -159,4 +159,9 @@ public class WorldSaveContainer {
 		}
 	}
 
+}
+
+public class NamedPosition {
+	public string Key;
+	public CharacterPosition Value;
 }

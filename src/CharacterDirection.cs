@@ -1,7 +1,0 @@
-public enum CharacterDirection
-{
-	forward,
-	right,
-	back,
-	left
-}
