@@ -35,7 +35,7 @@ public class Host {
 		case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Engine.Step(); break;
 		case "pause": Engine.SetPaused(true); break;
 		case "resume": Engine.SetPaused(false); Engine.Step(); break;
-		case "board": TelvelixGrowTool.Facade.board = w[1]; break;
+		case "board": TelvelixGrowTool.Facade.androidBoard = w[1]; break;
 		case "lock": ParentalLock.visible = w[1] == "on"; break;
 		case "show": return Show();
 		default: return "unknown command: " + w[0] + "\n";
@@ -67,6 +67,10 @@ public class Host {
 	public static Vector2 PointOf(string name) {
 		GameObject go = GameObject.Find(name);
 		if (go == null) throw new ArgumentException("no active object named " + name);
+		return PointOf(go);
+	}
+
+	public static Vector2 PointOf(GameObject go) {
 		Camera camera = Camera.allCameras.Where(c => (c.cullingMask & (1 << go.layer)) != 0).OrderByDescending(c => c.depth).First();
 		Collider collider = go.GetComponent<Collider>();
 		Vector3 p = camera.WorldToScreenPoint(collider != null ? collider.bounds.center : go.transform.position);
@@ -89,6 +93,13 @@ public class Host {
 					s.Append(World.Instance.blockHeightForPosition(new Vector3(x + dx + 0.5f, 0, z + dz + 0.5f)));
 					s.Append(dx == 2 ? "\n" : " ");
 				}
+			}
+		}
+		if (UnityEngine.Object.FindObjectOfType(typeof(GridManager)) != null) {
+			s.AppendLine("menu page: " + (GameState.Instance.currentMenuPage + 1));
+			foreach (GridItem item in UnityEngine.Object.FindObjectsOfType(typeof(GridItem))) {
+				Vector2 p = PointOf(item.gameObject);
+				s.AppendLine("  tile " + Path.GetFileName(item.imageName) + (item.didLoadImage ? " (thumbnail)" : "") + " at " + p.x + " " + p.y);
 			}
 		}
 		string[] levels = Directory.GetFiles(Application.persistentDataPath, "*VERSION3*.xml");

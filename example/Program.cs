@@ -18,7 +18,11 @@ public static class Program {
 		string line;
 		while (!Engine.quitRequested && (line = Console.In.ReadLine()) != null) {
 			any = true;
-			Console.Write(host.Run(line));
+			try {
+				Console.Write(host.Run(line));
+			} catch (ArgumentException e) {
+				Console.WriteLine(e.Message);
+			}
 		}
 		if (!any) {
 			Engine.Run(150);

@@ -1,0 +1,18 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class SaveTests {
+
+	[Fact]
+	public void TestScreenSavesThenLoadsTenObjects() {
+		using (var play = new Play("SaveTest")) {
+			play.Do("tapat 60 728");
+			Assert.True(File.Exists(Path.Combine(play.Persistent, "testSave.xml")));
+			play.Do("tapat 200 728");
+			Assert.Contains("Count: 10", play.Log);
+			Assert.Equal(10, play.Log.Split('\n').Count(l => l.StartsWith("Object: ")));
+		}
+	}
+}
