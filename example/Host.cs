@@ -35,6 +35,7 @@ public class Host {
 		case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Engine.Step(); break;
 		case "pause": Engine.SetPaused(true); break;
 		case "resume": Engine.SetPaused(false); Engine.Step(); break;
+		case "seed": UnityEngine.Random.InitState(int.Parse(w[1])); break;
 		case "board": TelvelixGrowTool.Facade.androidBoard = w[1]; break;
 		case "lock": ParentalLock.visible = w[1] == "on"; break;
 		case "show": return Show();
@@ -84,13 +85,13 @@ public class Host {
 			var tools = UnityEngine.Object.FindObjectOfType(typeof(ToolController)) as ToolController;
 			Character c = tools != null ? tools.activeCharacter : null;
 			Vector3 at = c != null ? c.transform.position : Vector3.zero;
-			int x = Mathf.FloorToInt(at.x), z = Mathf.FloorToInt(at.z);
+			int x = Mathf.RoundToInt(at.x), z = Mathf.RoundToInt(at.z);
 			if (c != null) s.AppendLine("active: " + c.name + " at cell " + x + "," + z + " height " + Mathf.RoundToInt(at.y));
 			s.AppendLine("colour: " + World.Instance.currentColor);
 			s.AppendLine("heights around (x across, z down, centre is the active character's cell):");
 			for (int dz = 2; dz >= -2; dz--) {
 				for (int dx = -2; dx <= 2; dx++) {
-					s.Append(World.Instance.blockHeightForPosition(new Vector3(x + dx + 0.5f, 0, z + dz + 0.5f)));
+					s.Append(World.Instance.blockHeightForPosition(new Vector3(x + dx, 0, z + dz)));
 					s.Append(dx == 2 ? "\n" : " ");
 				}
 			}
