@@ -88,11 +88,11 @@ public class Host {
 			int x = Mathf.RoundToInt(at.x), z = Mathf.RoundToInt(at.z);
 			if (c != null) s.AppendLine("active: " + c.name + " at cell " + x + "," + z + " height " + Mathf.RoundToInt(at.y));
 			s.AppendLine("colour: " + World.Instance.currentColor);
-			s.AppendLine("heights around (x across, z down, centre is the active character's cell):");
-			for (int dz = 2; dz >= -2; dz--) {
-				for (int dx = -2; dx <= 2; dx++) {
+			s.AppendLine("heights around (x to the right, z upwards, the active character in the centre):");
+			for (int dz = 3; dz >= -3; dz--) {
+				for (int dx = -3; dx <= 3; dx++) {
 					s.Append(World.Instance.blockHeightForPosition(new Vector3(x + dx, 0, z + dz)));
-					s.Append(dx == 2 ? "\n" : " ");
+					s.Append(dx == 3 ? "\n" : " ");
 				}
 			}
 		}

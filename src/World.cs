@@ -57,7 +57,6 @@ public class World : MonoBehaviour {
 	public Block removeBlockAtPosition (Vector3 position) { return chunks.removeBlockAtPosition(position); }
 	public Block removeBlockAtPosition (Vector3 position, int height) { return chunks.removeBlockAtPosition(position, height); }
 	public bool updateBlockTypeAtPosition (Vector3 position, int type) { return chunks.updateBlockTypeAtPosition(position, type); }
-	public void paintAtPosition (Vector3 position, int type) { chunks.paintAtPosition(position, type); }
 
 	/// <summary>
 	/// Puts a pooled 1x1x1 BoxCollider on every block of the 5x5 columns around the position; the
