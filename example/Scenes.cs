@@ -53,5 +53,7 @@ public static partial class Scenes {
 		WorldObjects();
 		Build.Obj("PerformanceTest").AddComponent<PerformanceTest>();
 		Build.Activate();
+		// An empty world for a lowered SingleBlock (MainScene's LevelStart does this there).
+		World.Instance.chunks.initChunks();
 	}
 }

@@ -22,7 +22,12 @@ public class LevelStart : MonoBehaviour {
 		yield return null;
 		yield return null;
 		if (load) WorldSaveContainer.LoadWorld(chunks, path);
-		else SetSelectedCharacter(GameObject.Find("TouchController").GetComponent<TouchController>().characters[0].GetComponent<Character>());
+		else {
+			// Each chunk was drawn as it was filled, before its neighbours: draw all again.
+			chunks.WillSerialize();
+			chunks.DidSerialize();
+			SetSelectedCharacter(GameObject.Find("TouchController").GetComponent<TouchController>().characters[0].GetComponent<Character>());
+		}
 		yield return new WaitForSeconds(panTime);
 		CameraPanDone = true;
 	}
