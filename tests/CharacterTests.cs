@@ -49,6 +49,8 @@ public class CharacterTests {
 		using (var play = new Play("MainScene")) {
 			play.Do("frames 90", "tap Crane", "frames 30", "tap CraneButton", "frames 40");
 			Assert.Equal(1, H(6, 3));
+			Transform indicator = GameObject.Find("StretchManIndicator(Clone)").transform;
+			Assert.Equal((6f, 3f), (indicator.position.x, indicator.position.z));
 			play.Do("tap CraneButton", "frames 40");
 			Assert.Equal(0, H(6, 3));
 			play.Do("drag CraneJoystick -100 0 2", "frames 30", "drag CraneJoystick 100 0 2", "tap CraneButton", "frames 40");

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -24,6 +25,24 @@ public class PickerTests {
 			Assert.Equal(1, GameObject.Find("LevelSprite").transform.childCount);
 			Assert.Null(GameObject.Find("LevelSpriteNext"));
 			Assert.Null(GameObject.Find("LevelSpritePrevious"));
+		}
+	}
+
+	[Fact]
+	public void LoadGridListsTheSavedLevelsWithThumbnailsAndABoxOpensItsLevel() {
+		using (var play = new Play("MainScene")) {
+			play.Do("frames 90", "tap BlockManJumpButton", "frames 30", "key Escape", "frames 3", "scene Pickers", "frames 5", "tap ShowGridButton", "frames 5");
+			Transform panel = GameObject.Find("LoadGridPanel").transform;
+			Assert.Equal(2, panel.childCount);
+			string level = Directory.GetFiles(play.Persistent, "*.xml").Single();
+			LoadLevelButton box = panel.FindChild("Child 1/Button").GetComponent<LoadLevelButton>();
+			Assert.Equal(level, box.level);
+			Assert.NotNull(box.GetComponentInChildren<UITexture>());
+			Vector2 at = Host.PointOf(box.gameObject);
+			play.Do("tapat " + at.x + " " + at.y, "frames 5");
+			Assert.Equal("MainScene", Application.loadedLevelName);
+			Assert.Equal(level, GameState.Instance.levelToLoad);
+			Assert.Equal(1, World.Instance.blockHeightForPosition(new Vector3(0, 0, 3)));
 		}
 	}
 }
