@@ -20,7 +20,6 @@ public class FingerGestures : MonoBehaviour
 	public class Finger
 	{
 		public int Index;
-		public bool IsDown;
 		public Vector2 Position, PreviousPosition;
 		internal float downTime;
 	}
@@ -47,7 +46,6 @@ public class FingerGestures : MonoBehaviour
 			switch (t.phase)
 			{
 				case TouchPhase.Began:
-					f.IsDown = true;
 					f.downTime = Time.time;
 					Send("OnFingerDown", new FingerEvent(), f);
 					break;
@@ -56,7 +54,6 @@ public class FingerGestures : MonoBehaviour
 					break;
 				case TouchPhase.Ended:
 				case TouchPhase.Canceled:
-					f.IsDown = false;
 					Send("OnFingerUp", new FingerUpEvent { TimeHeldDown = Time.time - f.downTime }, f);
 					break;
 			}

@@ -12,13 +12,11 @@ namespace TelvelixGrowTool
 	public static class Facade
 	{
 		public static string androidBoard = "generic";
-		public static string introMovie;
-		public static bool guiVisible;
 
 		public static void OnApplicationStart() { }
-		public static void PlayIntroMovie(string clip) { introMovie = clip; }
-		public static void ShowGUI(bool a, bool b) { guiVisible = true; }
-		public static void HideGUI(bool a) { guiVisible = false; }
+		public static void PlayIntroMovie(string clip) { }
+		public static void ShowGUI(bool a, bool b) { }
+		public static void HideGUI(bool a) { }
 		public static Hashtable DeviceInfo() { return new Hashtable { { "AndroidBoard", androidBoard } }; }
 	}
 
@@ -31,8 +29,7 @@ namespace TelvelixGrowTool
 		public class ToggleSetting
 		{
 			public string key;
-			public bool defaultValue;
-			public ToggleSetting(string key, bool defaultValue) { this.key = key; this.defaultValue = defaultValue; }
+			public ToggleSetting(string key, bool defaultValue) { this.key = key; }
 		}
 	}
 

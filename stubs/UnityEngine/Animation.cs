@@ -2,7 +2,7 @@
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
 
 	public class AnimationClip : Object {
 		public float length;
@@ -10,12 +10,11 @@ namespace UnityEngine {
 	}
 
 	public class AnimationState {
-		public string name;
-		public float length, speed = 1, time, weight = 1;
+		public float length, speed = 1, time;
 		public int layer;
 		public bool enabled;
 		public WrapMode wrapMode;
-		public float normalizedTime { get => time / length; set => time = value * length; }
+		public float normalizedTime { set => time = value * length; }
 	}
 
 	public class Animation : Behaviour {
@@ -25,7 +24,7 @@ namespace UnityEngine {
 		Dictionary<string, AnimationState> S { get {
 			if (states == null) {
 				states = new Dictionary<string, AnimationState>();
-				foreach (var c in clips) states[c.name] = new AnimationState { name = c.name, length = c.length, wrapMode = c.wrapMode };
+				foreach (var c in clips) states[c.name] = new AnimationState { length = c.length, wrapMode = c.wrapMode };
 			}
 			return states;
 		} }
@@ -35,7 +34,7 @@ namespace UnityEngine {
 		public void AddClip(AnimationClip clip, string newName) {
 			if (clip.name != newName) clip = new AnimationClip { name = newName, length = clip.length, wrapMode = clip.wrapMode };
 			clips.Add(clip);
-			S[newName] = new AnimationState { name = newName, length = clip.length, wrapMode = clip.wrapMode };
+			S[newName] = new AnimationState { length = clip.length, wrapMode = clip.wrapMode };
 		}
 
 		// Host helper: a placeholder clip of the given length.
@@ -51,13 +50,9 @@ namespace UnityEngine {
 
 		public void CrossFade(string animation) => Play(animation);
 
-		public void Stop() { foreach (var s in S.Values) { s.enabled = false; s.time = 0; } }
-
 		public void Stop(string name) { var s = this[name]; s.enabled = false; s.time = 0; }
 
 		public bool IsPlaying(string name) => this[name]?.enabled == true;
-
-		public bool isPlaying { get { foreach (var s in S.Values) if (s.enabled) return true; return false; } }
 
 		void Update() {
 			foreach (var s in S.Values) {
@@ -73,9 +68,7 @@ namespace UnityEngine {
 	}
 
 	public class Animator : Behaviour {
-		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-		public void SetBool(string name, bool value) => bools[name] = value;
-		public bool GetBool(string name) => bools.TryGetValue(name, out bool b) && b;
+		public void SetBool(string name, bool value) { }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo();
 	}
 }

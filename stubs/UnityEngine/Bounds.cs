@@ -5,21 +5,9 @@ namespace UnityEngine {
 
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
 
-		public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
+		public Vector3 size { set { extents = value * 0.5f; } }
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
-
-		public bool Contains(Vector3 p) {
-			Vector3 lo = min, hi = max;
-			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
-		}
-
-		public void Encapsulate(Vector3 p) {
-			Vector3 lo = min, hi = max;
-			for (int i = 0; i < 3; i++) { lo[i] = Mathf.Min(lo[i], p[i]); hi[i] = Mathf.Max(hi[i], p[i]); }
-			center = (lo + hi) * 0.5f;
-			extents = (hi - lo) * 0.5f;
-		}
 
 		public bool Intersects(Bounds b) {
 			Vector3 lo = min, hi = max, blo = b.min, bhi = b.max;

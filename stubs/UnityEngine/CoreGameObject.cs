@@ -32,7 +32,6 @@ namespace UnityEngine {
 			}
 		}
 		public void SetActive(bool value) { if (self == value) return; bool was = live; self = value; Engine.Refresh(this, was); }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public Component AddComponent(Type type) {
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
@@ -47,12 +46,8 @@ namespace UnityEngine {
 
 		public Component GetComponent(Type t) { foreach (Component c in comps) if (t.IsInstanceOfType(c)) return c; return null; }
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string t) { return comps.FirstOrDefault(c => c.GetType().Name == t); }
-		public Component[] GetComponents(Type t) { return comps.Where(t.IsInstanceOfType).ToArray(); }
 		public T[] GetComponents<T>() { return comps.OfType<T>().ToArray(); }
-		public Component GetComponentInChildren(Type t) { return Tree(false).FirstOrDefault(t.IsInstanceOfType); }
 		public T GetComponentInChildren<T>() { return Tree(false).OfType<T>().FirstOrDefault(); }
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) { return Tree(includeInactive).Where(t.IsInstanceOfType).ToArray(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return Tree(includeInactive).OfType<T>().ToArray(); }
 		IEnumerable<Component> Tree(bool all) { return all || activeInHierarchy ? Sub(all) : Enumerable.Empty<Component>(); }
 		IEnumerable<Component> Sub(bool all) {
@@ -67,7 +62,6 @@ namespace UnityEngine {
 		public void BroadcastMessage(string m, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) {
 			Deliver(Tree(false).ToArray(), m, value, o);
 		}
-		public void BroadcastMessage(string m, SendMessageOptions o) { BroadcastMessage(m, null, o); }
 		void Deliver(Component[] cs, string m, object value, SendMessageOptions o) {
 			bool got = false;
 			foreach (Component c in cs) if (!c.destroyed) got |= Engine.Send(c, m, value);
@@ -84,9 +78,6 @@ namespace UnityEngine {
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.objects.Where(g => g.live && g.tag == tag).ToArray(); }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
@@ -101,29 +92,17 @@ namespace UnityEngine {
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-		public bool CompareTag(string t) { return gameObject.tag == t; }
 
-		public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(string t) { return gameObject.GetComponent(t); }
-		public Component[] GetComponents(Type t) { return gameObject.GetComponents(t); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-		public Component GetComponentInChildren(Type t) { return gameObject.GetComponentInChildren(t); }
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) { return gameObject.GetComponentsInChildren(t, includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string m, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(m, value, o); }
-		public void SendMessage(string m, SendMessageOptions o) { gameObject.SendMessage(m, null, o); }
-		public void BroadcastMessage(string m, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) { gameObject.BroadcastMessage(m, value, o); }
-		public void BroadcastMessage(string m, SendMessageOptions o) { gameObject.BroadcastMessage(m, null, o); }
 
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Animation animation { get { return gameObject.animation; } }
 		public Camera camera { get { return gameObject.camera; } }
-		public Collider collider { get { return gameObject.collider; } }
 		public AudioSource audio { get { return gameObject.audio; } }
-		public ParticleSystem particleSystem { get { return gameObject.particleSystem; } }
 	}
 
 	public class Behaviour : Component {
@@ -135,21 +114,14 @@ namespace UnityEngine {
 	}
 
 	public class MonoBehaviour : Behaviour {
-		public bool useGUILayout = true;
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine, null); }
-		public Coroutine StartCoroutine(string m, object value = null) { return Engine.StartRoutine(this, Engine.Call(this, m, value) as IEnumerator, m); }
-		public void StopCoroutine(string m) { Engine.StopRoutines(c => (object)c.owner == this && c.method == m); }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopRoutines(c => c.routine == routine); }
-		public void StopCoroutine(Coroutine routine) { Engine.StopRoutines(c => c == routine); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine); }
 		public void StopAllCoroutines() { Engine.StopRoutines(c => (object)c.owner == this); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
 	public sealed class Coroutine : YieldInstruction {
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string method;
 		internal object wait;
 		internal int frame;
 		internal float until;

@@ -9,30 +9,22 @@ namespace UnityEngine {
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Menu = 319 }
+	public enum KeyCode { Escape = 27 }
 
 	public static class Input {
 		internal static readonly List<(int id, int kind, Vector2 pos)> events = new List<(int, int, Vector2)>();
 		internal static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
 		static readonly List<Touch> list = new List<Touch>();
 		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-		static Vector3 mouse;
 
 		public static Touch[] touches { get { return list.ToArray(); } }
 		public static int touchCount { get { return list.Count; } }
 		public static Touch GetTouch(int i) { return list[i]; }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return down.Contains(key); }
-		public static Vector3 mousePosition { get { return mouse; } }
-		static bool Finger0(TouchPhase p) { return list.Exists(t => t.fingerId == 0 && t.phase == p); }
-		public static bool GetMouseButtonDown(int b) { return b == 0 && Finger0(TouchPhase.Began); }
-		public static bool GetMouseButtonUp(int b) { return b == 0 && Finger0(TouchPhase.Ended); }
-		public static bool GetMouseButton(int b) { return b == 0 && list.Exists(t => t.fingerId == 0); }
 
-		internal static void Clear() { events.Clear(); pressed.Clear(); list.Clear(); down.Clear(); mouse = Vector3.zero; }
+		internal static void Clear() { events.Clear(); pressed.Clear(); list.Clear(); down.Clear(); }
 
 		// kind: 0 down, 1 move, 2 up. An event a finger cannot show this frame waits, with that finger's later ones, for the next.
 		internal static void NewFrame() {
@@ -40,7 +32,7 @@ namespace UnityEngine {
 			down.UnionWith(pressed);
 			pressed.Clear();
 			list.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
-			for (int i = 0; i < list.Count; i++) list[i] = new Touch { fingerId = list[i].fingerId, position = list[i].position, phase = TouchPhase.Stationary, tapCount = 1 };
+			for (int i = 0; i < list.Count; i++) list[i] = new Touch { fingerId = list[i].fingerId, position = list[i].position, phase = TouchPhase.Stationary };
 			var later = new List<(int id, int kind, Vector2 pos)>();
 			var held = new HashSet<int>();
 			foreach (var e in events) {
@@ -49,7 +41,7 @@ namespace UnityEngine {
 					held.Add(e.id);
 					later.Add(e);
 				} else if (i < 0) {
-					if (e.kind == 0) list.Add(new Touch { fingerId = e.id, position = e.pos, phase = TouchPhase.Began, tapCount = 1 });
+					if (e.kind == 0) list.Add(new Touch { fingerId = e.id, position = e.pos, phase = TouchPhase.Began });
 				} else {
 					Touch t = list[i];
 					t.deltaPosition += e.pos - t.position;
@@ -61,7 +53,6 @@ namespace UnityEngine {
 			}
 			events.Clear();
 			events.AddRange(later);
-			if (list.Count > 0) mouse = list[0].position;
 		}
 	}
 }

@@ -13,15 +13,13 @@ namespace UnityEngine {
 		public static implicit operator bool(Object o) { return !Dead(o); }
 		public override bool Equals(object o) { return this == o as Object; }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		protected virtual Object CloneAsset() { return (Object)MemberwiseClone(); }
 
-		public static Object Instantiate(Object original) { return Make(original, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Make(original, position, rotation); }
+		public static Object Instantiate(Object original) { return Make(original); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		static Object Make(Object o, Vector3? pos, Quaternion? rot) {
-			if (o is GameObject || o is Component) return Engine.CloneTree(o, pos, rot);
+		static Object Make(Object o) {
+			if (o is GameObject || o is Component) return Engine.CloneTree(o);
 			Object c = o.CloneAsset();
 			c.destroyed = false;
 			c.name = o.name + "(Clone)";
@@ -30,14 +28,12 @@ namespace UnityEngine {
 
 		public static void Destroy(Object o) { Destroy(o, 0f); }
 		public static void Destroy(Object o, float t) { if (o is not null) Engine.destroyQueue.Add((o, Time.time + t)); }
-		public static void DestroyImmediate(Object o) { Engine.DestroyNow(o); }
 		public static void DontDestroyOnLoad(Object o) {
 			GameObject g = o as GameObject ?? (o as Component)?.gameObject;
 			if (g is not null) g.transform.root.gameObject.keep = true;
 		}
 
 		public static Object FindObjectOfType(Type t) { Object[] a = FindObjectsOfType(t); return a.Length > 0 ? a[0] : null; }
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object[] FindObjectsOfType(Type t) {
 			List<Object> r = new List<Object>();
 			foreach (GameObject g in Engine.objects.ToArray()) {
@@ -57,7 +53,4 @@ namespace UnityEngine {
 		public RequireComponent(Type a, Type b = null, Type c = null) { types = new[] { a, b, c }; }
 	}
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
-	public sealed class ExecuteInEditMode : Attribute { }
 }

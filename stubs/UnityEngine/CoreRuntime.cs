@@ -10,7 +10,6 @@ namespace UnityEngine {
 		public static float timeScale { get; set; } = 1f;
 		public static float deltaTime { get { return Engine.frameTime * timeScale; } }
 		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float fixedDeltaTime { get { return Engine.frameTime; } }
 		public static int frameCount { get; internal set; }
 	}
 
@@ -47,7 +46,6 @@ namespace UnityEngine {
 	public class TextAsset : Object {
 		public byte[] bytes { get; }
 		public string text { get { return new UTF8Encoding(false).GetString(bytes).TrimStart('\uFEFF'); } }
-		public TextAsset(string text) { bytes = Encoding.UTF8.GetBytes(text); }
 		public TextAsset(byte[] bytes) { this.bytes = bytes; }
 	}
 
@@ -55,7 +53,6 @@ namespace UnityEngine {
 		internal static readonly Dictionary<string, int> values = new Dictionary<string, int>();
 		public static int GetInt(string key, int defaultValue = 0) { int v; return values.TryGetValue(key, out v) ? v : defaultValue; }
 		public static void SetInt(string key, int value) { values[key] = value; }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
 	}
 
 	public static class Debug {
@@ -66,11 +63,11 @@ namespace UnityEngine {
 	}
 
 	public static class Screen {
-		public static int width { get; set; } = 1024;
-		public static int height { get; set; } = 768;
+		public static int width { get; } = 1024;
+		public static int height { get; } = 768;
 	}
 
 	public static class SystemInfo {
-		public static string deviceModel { get; set; } = "PC";
+		public static string deviceModel { get; } = "PC";
 	}
 }

@@ -105,7 +105,7 @@ namespace UnityEngine {
 		}
 		internal static bool Send(Component c, string m, object arg = null) {
 			object r = Call(c, m, arg);
-			if (r is IEnumerator e && c is MonoBehaviour b) StartRoutine(b, e, m);
+			if (r is IEnumerator e && c is MonoBehaviour b) StartRoutine(b, e);
 			return r != missing;
 		}
 
@@ -158,10 +158,10 @@ namespace UnityEngine {
 		}
 
 		// Coroutines
-		internal static Coroutine StartRoutine(MonoBehaviour b, IEnumerator e, string m) {
+		internal static Coroutine StartRoutine(MonoBehaviour b, IEnumerator e) {
 			if (e == null) return null;
 			if (!b.gameObject.live) { Debug.LogError("Coroutine couldn't be started because the game object '" + b.name + "' is inactive!"); return null; }
-			var c = new Coroutine { owner = b, routine = e, method = m };
+			var c = new Coroutine { owner = b, routine = e };
 			routines.Add(c);
 			Advance(c);
 			return c;
@@ -186,14 +186,14 @@ namespace UnityEngine {
 		internal static void StopRoutines(Predicate<Coroutine> p) { routines.RemoveAll(c => p(c) && (c.done = true)); }
 
 		// Instantiate: clone the hierarchy, copy serialized fields, point references inside it at the clones.
-		internal static Object CloneTree(Object o, Vector3? pos, Quaternion? rot) {
+		internal static Object CloneTree(Object o) {
 			GameObject g = o as GameObject ?? ((Component)o).gameObject;
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject n = Copy(g, null, map);
 			foreach (var kv in map) if (kv.Key is Component c && !(c is Transform)) CopyFields(c, kv.Value, map);
 			n.name = g.name + "(Clone)";
-			n.transform.localPosition = pos ?? g.transform.position;
-			n.transform.localRotation = rot ?? g.transform.rotation;
+			n.transform.localPosition = g.transform.position;
+			n.transform.localRotation = g.transform.rotation;
 			if (n.live) Activate(n);
 			return (Object)map[o];
 		}

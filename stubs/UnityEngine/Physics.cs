@@ -30,19 +30,17 @@ namespace UnityEngine {
 			Box(out Vector3 c, out Vector3 s);
 			Vector3 o = transform.InverseTransformPoint(ray.origin), d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
 			float near = 0, far = maxDistance;
-			int axis = -1; float sign = 0;
+			int axis = -1;
 			for (int i = 0; i < 3; i++) {
 				float oi = A(o, i), di = A(d, i), lo = A(c, i) - A(s, i) / 2, hi = A(c, i) + A(s, i) / 2;
 				if (di == 0) { if (oi < lo || oi > hi) return false; continue; }
 				float t1 = (lo - oi) / di, t2 = (hi - oi) / di;
 				if (t1 > t2) (t1, t2) = (t2, t1);
-				if (t1 > near) { near = t1; axis = i; sign = -Math.Sign(di); }
+				if (t1 > near) { near = t1; axis = i; }
 				far = Math.Min(far, t2);
 				if (near > far) return false;
 			}
 			if (axis < 0) return false;
-			hit.point = ray.origin + ray.direction * near;
-			hit.normal = transform.TransformDirection(Axis(axis, sign));
 			hit.distance = near;
 			hit.collider = this;
 			return true;
@@ -55,10 +53,8 @@ namespace UnityEngine {
 	}
 
 	public struct RaycastHit {
-		public Vector3 point, normal;
 		public float distance;
 		public Collider collider;
-		public Transform transform => collider.transform;
 	}
 
 	public struct LayerMask {
@@ -81,17 +77,14 @@ namespace UnityEngine {
 	[Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
 	public class ControllerColliderHit {
-		public CharacterController controller;
 		public Collider collider;
-		public Vector3 point, normal, moveDirection;
+		public Vector3 point;
 		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
 	}
 
 	public class CharacterController : Collider {
 		public float radius = .5f, height = 2;
 		public Vector3 center = new Vector3(0, 1, 0);
-		public bool isGrounded { get; private set; }
 		internal override void Box(out Vector3 c, out Vector3 s) { c = center; s = new Vector3(radius * 2, height, radius * 2); }
 
 		// Moves an upright box axis by axis, each axis stopping at the first box collider in the way.
@@ -120,11 +113,10 @@ namespace UnityEngine {
 				moved += Axis(a, m);
 				if (by.b == null) continue;
 				flags |= a != 1 ? CollisionFlags.Sides : A(motion, a) < 0 ? CollisionFlags.Below : CollisionFlags.Above;
-				hits.Add(new ControllerColliderHit { controller = this, collider = by.b, normal = Axis(a, -Math.Sign(A(motion, a))), moveDirection = motion.normalized,
+				hits.Add(new ControllerColliderHit { collider = by.b,
 					point = new Vector3(Math.Clamp(p.x, by.lo.x, by.hi.x), Math.Clamp(p.y, by.lo.y, by.hi.y), Math.Clamp(p.z, by.lo.z, by.hi.z)) });
 			}
 			transform.position += moved;
-			isGrounded = (flags & CollisionFlags.Below) != 0;
 			foreach (var h in hits) SendMessage("OnControllerColliderHit", h, SendMessageOptions.DontRequireReceiver);
 			return flags;
 		}

@@ -28,7 +28,6 @@ namespace UnityEngine {
 				else ey = Math.Atan2(2.0 * (w * y - x * z), 1.0 - 2.0 * (y * y + z * z));
 				return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
 			}
-			set { this = Euler(value); }
 		}
 		static float Wrap(double rad) { float d = (float)(rad * 180.0 / Math.PI % 360.0); return d < 0f ? d + 360f : d + 0f; }
 

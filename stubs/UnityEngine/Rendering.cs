@@ -137,14 +137,11 @@ namespace UnityEngine {
 
 	// Reads file:// URLs at once.
 	public class WWW {
-		public readonly string url, error;
 		public readonly byte[] bytes = new byte[0];
 		public bool isDone => true;
 		public WWW(string url) {
-			this.url = url;
-			try { bytes = File.ReadAllBytes(url.Substring(7)); } catch (Exception e) { error = e.Message; }
+			try { bytes = File.ReadAllBytes(url.Substring(7)); } catch { }
 		}
-		public string text => Encoding.UTF8.GetString(bytes);
 		public Texture2D texture { get { var t = new Texture2D(2, 2); LoadImageIntoTexture(t); return t; } }
 		public void LoadImageIntoTexture(Texture2D tex) => tex.LoadImage(bytes);
 	}
