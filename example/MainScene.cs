@@ -23,6 +23,7 @@ public static partial class Scenes {
 		WaterPlaneSelection water = Build.Obj("Water").AddComponent<WaterPlaneSelection>();
 		water.reflectiveBumpWater = Build.Obj("ReflectiveBumpWater", water.gameObject, new Vector3(0, -0.5f, 0));
 		water.reflectiveWater = Build.Obj("ReflectiveWater", water.gameObject, new Vector3(0, -0.5f, 0));
+		water.reflectiveWater.SetActive(false);
 		water.simpleWater = Build.Obj("SimpleWater", water.gameObject, new Vector3(0, -0.5f, 0));
 
 		MusicSync music = Build.Obj("MusicSync").AddComponent<MusicSync>();

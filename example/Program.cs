@@ -20,7 +20,7 @@ public static class Program {
 			any = true;
 			try {
 				Console.Write(host.Run(line));
-			} catch (ArgumentException e) {
+			} catch (Exception e) when (e is ArgumentException || e is FormatException || e is OverflowException || e is IndexOutOfRangeException) {
 				Console.WriteLine(e.Message);
 			}
 		}

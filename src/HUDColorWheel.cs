@@ -68,7 +68,7 @@ public class HUDColorWheel : HUDModuleBase {
 	
 	void UpdateColor() {
 		// Removes the 90 degree offset from Start; the result is wrapped into 0..360.
-		int index = (int)transform.rotation.eulerAngles.z;
+		int index = Mathf.RoundToInt(transform.rotation.eulerAngles.z);
 		index -= 90;
 		if (index < 0) {
 			index += 360;

@@ -3,7 +3,8 @@ using System.Collections;
 
 /// <summary>
 /// A paint shot: flies along an arc shotHeight above the middle of its path and repaints where it
-/// lands, the top block of that column or the ground, with the shot's colour.
+/// lands, the top block of that column or the ground, with the shot's colour, and marks the cell on
+/// the ground grid.
 /// </summary>
 public class PaintManShot : MonoBehaviour {
 
@@ -33,6 +34,7 @@ public class PaintManShot : MonoBehaviour {
 		}
 		transform.position = path[2];
 		World.Instance.updateBlockTypeAtPosition(path[2], blockColor + 1);
+		((TextureGrid)FindObjectOfType(typeof(TextureGrid))).shotAtPosition(path[2], blockColor);
 		Destroy(gameObject);
 	}
 }

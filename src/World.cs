@@ -18,7 +18,7 @@ public class World : MonoBehaviour {
 
 	private int color;
 	private ColorSettings settings;
-	private List<GameObject> colliders = new List<GameObject>();
+	private Dictionary<Vector3, GameObject> colliders = new Dictionary<Vector3, GameObject>();
 
 	void Awake () {
 		_instance = this;
@@ -59,29 +59,31 @@ public class World : MonoBehaviour {
 	public bool updateBlockTypeAtPosition (Vector3 position, int type) { return chunks.updateBlockTypeAtPosition(position, type); }
 
 	/// <summary>
-	/// Puts a pooled 1x1x1 BoxCollider on every block of the 5x5 columns around the position; the
-	/// unused ones are deactivated. Column centres lie on whole numbers from -29 to 30.
+	/// Gives every block of the 5x5 columns around the position a 1x1x1 BoxCollider, kept by cell,
+	/// and deactivates those of empty cells there; colliders elsewhere stay as they are. Column
+	/// centres lie on whole numbers from -29 to 30.
 	/// </summary>
 	public void UpdateCollidersForPosition (Vector3 position) {
-		int used = 0;
 		for (int x = -2; x <= 2; x++) {
 			for (int z = -2; z <= 2; z++) {
 				Vector3 column = new Vector3(Mathf.Floor(position.x + 0.5f) + x, 0, Mathf.Floor(position.z + 0.5f) + z);
 				if (column.x < -29 || column.x > 30 || column.z < -29 || column.z > 30) continue;
 				for (int height = 1; height <= VoxelRenderer.height; height++) {
-					if (!chunks.hasBlockAtPosition(column, height)) continue;
-					if (used == colliders.Count) {
-						GameObject go = new GameObject("BlockCollider");
+					Vector3 cell = column + Vector3.up * (height - 0.5f);
+					bool hasBlock = chunks.hasBlockAtPosition(column, height);
+					GameObject go;
+					if (!colliders.TryGetValue(cell, out go)) {
+						if (!hasBlock) continue;
+						go = new GameObject("BlockCollider");
 						go.tag = "BlockCollider";
 						go.AddComponent<BoxCollider>();
 						go.transform.parent = transform;
-						colliders.Add(go);
+						go.transform.position = cell;
+						colliders.Add(cell, go);
 					}
-					colliders[used].transform.position = column + Vector3.up * (height - 0.5f);
-					colliders[used++].SetActive(true);
+					go.SetActive(hasBlock);
 				}
 			}
 		}
-		for (int i = used; i < colliders.Count; i++) colliders[i].SetActive(false);
 	}
 }

@@ -63,6 +63,8 @@ public class CharacterTests {
 		using (var play = new Play("MainScene")) {
 			play.Do("frames 90", "tap PaintMan", "frames 30", "tap PaintManButton", "frames 30");
 			Assert.Equal(1, Ground(0, 3));
+			Texture2D grid = (Texture2D)GameObject.Find("GroundGrid").renderer.material.mainTexture;
+			Assert.Equal(World.Instance.colorForBlockType(0), grid.GetPixel(32, 29));
 			play.Do("drag PaintManColorWheel 0 100 30", "tap BlockMan", "tap BlockManJumpButton", "frames 30");
 			Assert.Equal(1, Type(0, 3, 1));
 			play.Do("tap PaintMan", "frames 30", "tap PaintManButton", "frames 30");
@@ -84,7 +86,7 @@ public class CharacterTests {
 	}
 
 	[Fact]
-	public void StompBreaksOnlyTheTopBlockItLandsOn() {
+	public void StompBreaksOnlyTheTopBlockItLandsOnAndHeStaysOnTheOtherWhileTheCraneIsActive() {
 		using (var play = new Play("MainScene")) {
 			Transform stomper = GameObject.Find("Stomper").transform;
 			play.Do("frames 90", "tap Stomper", "frames 30");
@@ -93,6 +95,8 @@ public class CharacterTests {
 			stomper.position = new Vector3(0.3f, 2, 3);
 			play.Do("tap StomperJumpButton", "frames 5", "tap StomperJumpButton", "frames 30");
 			Assert.Equal(1, H(0, 3));
+			play.Do("tap Crane", "frames 30", "tap Stomper", "frames 30");
+			Assert.Equal(1, stomper.position.y, 2);
 		}
 	}
 
@@ -120,12 +124,14 @@ public class CharacterTests {
 	}
 
 	[Fact]
-	public void ColourWheelSetsTheColourOfTheNextBlock() {
+	public void ColourWheelSetsTheColourOfTheNextBlockAndItStaysAcrossASwitchOfCharacter() {
 		using (var play = new Play("MainScene")) {
-			play.Do("frames 90", "drag BlockManColorWheel 0 100 30", "frames 10");
-			Assert.Equal(2, World.Instance.currentColor);
+			play.Do("frames 90", "drag BlockManColorWheel -55 23 40", "frames 10");
+			Assert.Equal(3, World.Instance.currentColor);
 			play.Do("tap BlockManJumpButton", "frames 30");
-			Assert.Equal(3, Type(0, 3, 1));
+			Assert.Equal(4, Type(0, 3, 1));
+			play.Do("tap PaintMan", "frames 10");
+			Assert.Equal(3, World.Instance.currentColor);
 		}
 	}
 

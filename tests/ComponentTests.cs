@@ -14,9 +14,11 @@ public class ComponentTests {
 			play.Do("board golden_PXA1088", "scene MainScene");
 			Assert.NotNull(GameObject.Find("SimpleWater"));
 			Assert.Null(GameObject.Find("ReflectiveBumpWater"));
+			Assert.Null(GameObject.Find("ReflectiveWater"));
 			play.Do("board generic", "scene MainScene");
 			Assert.Null(GameObject.Find("SimpleWater"));
 			Assert.NotNull(GameObject.Find("ReflectiveBumpWater"));
+			Assert.Null(GameObject.Find("ReflectiveWater"));
 		}
 	}
 
@@ -51,15 +53,6 @@ public class ComponentTests {
 			Color color = World.Instance.colorForBlockType(World.Instance.currentColor);
 			Assert.Equal(color, GameObject.Find("BlockManColorWheelCentre").renderer.material.color);
 			Assert.Equal(color, Play.Find<ParticleSystem>("PaintManNozzle").startColor);
-		}
-	}
-
-	[Fact]
-	public void TextureGridColoursThePixelOfTheShotCell() {
-		using (var play = new Play("MainScene")) {
-			TextureGrid grid = Play.Find<TextureGrid>("GroundGrid");
-			grid.shotAtPosition(new Vector3(4.6f, 0, -3.4f), 2);
-			Assert.Equal(World.Instance.colorForBlockType(2), ((Texture2D)grid.renderer.material.mainTexture).GetPixel(27, 35));
 		}
 	}
 

@@ -61,7 +61,7 @@ public class WorldTests {
 	[Fact]
 	public void ASavedLevelReopensFromItsTileAsItWasAndTheNewLevelTileOpensANewWorld() {
 		using (var play = new Play("MainScene")) {
-			play.Do("frames 5", "tap BlockManJumpButton", "frames 30", "drag BlockManColorWheel 0 100", "frames 30", "tap PaintMan");
+			play.Do("frames 5", "tap BlockManJumpButton", "frames 30", "drag BlockManColorWheel -55 23 40", "frames 30", "tap PaintMan");
 			Camera.main.GetComponent<CameraOffsetCalculator>().SetOffset(new Vector3(2, 9, -6));
 			VoxelChunks world = World.Instance.chunks;
 			byte[] blocks = Types(world), ground = (byte[])world.groundColors.Clone(), shadows = (byte[])world.shadows.Clone();
@@ -79,7 +79,7 @@ public class WorldTests {
 			Assert.Equal(blocks, Types(world));
 			Assert.Equal(ground, world.groundColors);
 			Assert.Equal(shadows, world.shadows);
-			Assert.NotEqual(0, colour);
+			Assert.Equal(3, colour);
 			Assert.Equal(colour, World.Instance.currentColor);
 			Assert.Equal("PaintMan", Active());
 			Assert.Equal(new Vector3(2, 9, -6), Camera.main.GetComponent<CameraOffsetCalculator>().GetOffset());
