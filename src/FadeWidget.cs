@@ -20,7 +20,7 @@ public class FadeWidget : MonoBehaviour
         addWidgets(transform);
         foreach (UIWidget widget in widgets)
         {
-            widget.alpha = 0.5f;
+            widget.alpha = 0;
         }
     }
 
@@ -71,6 +71,8 @@ public class FadeWidget : MonoBehaviour
     public void FadeOut()
     {
         SetCollidersEnabled(transform, false);
+        // A fade-in still running would raise the alpha again.
+        StopAllCoroutines();
         // The list is rebuilt so that widgets added since Start also fade.
         widgets.Clear();
         addWidgets(transform);

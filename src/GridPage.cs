@@ -160,7 +160,7 @@ public class GridPage : MonoBehaviour
         addedFiles = 0;
 
         // The new-level tile stays in slot 0 and is not moved, so counting starts at 1.
-        if((GameObject)items[0] == button) {
+        if(items.Count > 0 && (GameObject)items[0] == button) {
             addedFiles = 1;
         }
         

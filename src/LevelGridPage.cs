@@ -18,8 +18,8 @@ public class LevelGridPage : MonoBehaviour
     
     public void LoadLevels(ArrayList fileNames)
     {
-        // Only the first entry is placed, whatever the list length.
-        for(int i = 0; i < Mathf.Min(fileNames.Count, 1); i ++) {
+        // A page holds up to four entries.
+        for(int i = 0; i < Mathf.Min(fileNames.Count, 4); i ++) {
             string file = (string)fileNames[i];
             
             if(file != null) {
@@ -69,6 +69,7 @@ public class LevelGridPage : MonoBehaviour
                 yield return new WaitForEndOfFrame();
             }
             img = t_load.texture;            
+            t_load.Dispose();
         } else {
             img = (Texture2D)Instantiate(Resources.Load("Textures/grid_item_new", typeof(Texture2D)));
         }
@@ -80,8 +81,7 @@ public class LevelGridPage : MonoBehaviour
         
         ut.name = "NEW";
         
-        // didLoadFiles compares this with addedFiles; AddButton also raises addedFiles without
-        // ever loading.
+        // didLoadFiles compares this with addedFiles; AddButton counts its tile as loaded.
         loadedFiles ++;
     }
     
@@ -91,6 +91,7 @@ public class LevelGridPage : MonoBehaviour
         target.transform.parent = transform;
         target.transform.localScale = Vector3.one;
         target.transform.localPosition = getLocalPosition();
+        loadedFiles ++;
     }
     
     void AddFrame(GameObject target)

@@ -78,6 +78,7 @@ public class LoadGrid : MonoBehaviour {
     // The texture is resized to the loaded image's size by LoadImageIntoTexture.
     Texture2D img = new Texture2D(512, 512, TextureFormat.ARGB32, true);
     t_load.LoadImageIntoTexture(img);
+    t_load.Dispose();
 
     UITexture ut = NGUITools.AddWidget<UITexture>(targetItem);
     ut.material.mainTexture = img;

@@ -45,6 +45,7 @@ public class ScreenShotCamera : MonoBehaviour {
 		RenderTexture.active = null;
 		camera.enabled = false;
 		Destroy (renderTexture);
+		Destroy (texture);
 	}
 
 	/// <summary>

@@ -25,6 +25,15 @@ public class PickerTests {
 			Assert.Equal(1, GameObject.Find("LevelSprite").transform.childCount);
 			Assert.Null(GameObject.Find("LevelSpriteNext"));
 			Assert.Null(GameObject.Find("LevelSpritePrevious"));
+			var levels = new System.Collections.ArrayList();
+			for (int i = 0; i < 4; i++) {
+				levels.Add(Path.Combine(play.Persistent, "VERSION3_" + i + ".xml"));
+				File.WriteAllBytes(levels[i] + ".png", new Texture2D(8, 4).EncodeToPNG());
+			}
+			LevelGridPage page = new GameObject("Page").AddComponent<LevelGridPage>();
+			page.LoadLevels(levels);
+			play.Do("frames 5");
+			Assert.Equal(4, page.GetComponentsInChildren<UITexture>().Length);
 		}
 	}
 

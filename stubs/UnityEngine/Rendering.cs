@@ -144,5 +144,6 @@ namespace UnityEngine {
 		}
 		public Texture2D texture { get { var t = new Texture2D(2, 2); LoadImageIntoTexture(t); return t; } }
 		public void LoadImageIntoTexture(Texture2D tex) => tex.LoadImage(bytes);
+		public void Dispose() { }
 	}
 }
