@@ -288,6 +288,9 @@ public class CraneCharacter : Character
 
                         AddBlockToCrane(blockPosition, block);
                         aim.SetActive(false);
+                        // The claws, opened by the last drop, close on the block, then the crane lifts.
+                        StartCoroutine(grabBlock(carriedBlock));
+                        break;
                     }
 
                     StartCoroutine(liftCrane());

@@ -23,6 +23,7 @@ public class HUDBlockSwitch : HUDModuleBase {
 		}else {
 			switchRotate.transform.localRotation = Quaternion.Euler(180f, 0f, 0f);
 		}
+		targetRotation = switchRotate.transform.localRotation;
 	}
 	
 	public override bool acceptTouch(Vector2 fingerPos) {

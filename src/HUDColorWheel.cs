@@ -41,7 +41,8 @@ public class HUDColorWheel : HUDModuleBase {
 	
 	public override void FingerMove(int fingerIndex, Vector2 fingerPos) {
 		float newAngle = angleForFingerPosition(fingerPos);
-		float deltaAngle = newAngle-lastAngle;
+		// The shorter way round, so crossing the left side (180 to -180) is a small step.
+		float deltaAngle = Mathf.DeltaAngle(lastAngle, newAngle);
 		float currentAngle = transform.rotation.eulerAngles.z;
 		
 		currentAngle+=deltaAngle;
@@ -87,9 +88,9 @@ public class HUDColorWheel : HUDModuleBase {
 	// Update is called once per frame
 	void Update () {
 		
-		UpdateColor();
-		
 		if(targetCharacter == null) return;
+		
+		UpdateColor();
 		
 		// Find the current angle
         float angle = transform.rotation.eulerAngles.z;
@@ -120,7 +121,8 @@ public class HUDColorWheel : HUDModuleBase {
 		} 
 		
 		if(Mathf.Abs(spinSpeed) < 0.35f) {		
-			// Snaps toward target at 50 degrees a second.
+			// Snaps toward the current colour's slot, where Start puts it, at 50 degrees a second.
+			target = Quaternion.Euler(0.0F, 0.0F, World.Instance.currentColor * 360f / World.Instance.numberOfColors() + 90f);
 			transform.rotation = Quaternion.RotateTowards(transform.rotation, target, Time.smoothDeltaTime*50);
 			spinSpeed = 0;
 		}

@@ -607,10 +607,10 @@ public class JumpMan : Character {
 	}
 	
 	bool canGoTo(Vector3 candidateTarget) {
-		// Tests only against other characters, with their bounds centered at y 0, so height
-		// differences are ignored.
+		// Tests only against other characters, with their bounds and its own centered at y 0, so
+		// height differences are ignored.
 		Bounds bookmarkBounds = bounds;
-		bookmarkBounds.center = candidateTarget;
+		bookmarkBounds.center = new Vector3(candidateTarget.x, 0f, candidateTarget.z);
 		foreach (Character character in allCharacters) {
 			if ( character == this ) {
 				continue;

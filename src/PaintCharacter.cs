@@ -136,7 +136,7 @@ public class PaintCharacter : Character {
 		// Keeps the aim at least 1.3 units from the character horizontally, pushing it out along
 		// the same direction.
 		if (Vector3.Distance(v, transform.position) < 1.3f) {
-			aimPosition = transform.position + (v-transform.position).normalized * 1.3f + Vector3.up * aimPosition.y;
+			aimPosition = transform.position + (v-transform.position).normalized * 1.3f + Vector3.up * (aimPosition.y - transform.position.y);
 		}
 
 		aim.transform.position = aimPosition;

@@ -49,7 +49,8 @@ public class StompCharacter : Character {
 		motion = motion * Time.smoothDeltaTime * ballRotationSpeed.magnitude * moveSpeed;
 		// fall down or jump up
 
-		verticalSpeed = Mathf.Max (-20, verticalSpeed - Time.smoothDeltaTime * gravity);
+		// Falling is capped at 20, a stomp at stompSpeed.
+		verticalSpeed = Mathf.Max (stomping ? -stompSpeed : -20, verticalSpeed - Time.smoothDeltaTime * gravity);
 		motion.y = verticalSpeed * Time.smoothDeltaTime;
 
 		CollisionFlags collisionFlags = characterController.Move(motion);

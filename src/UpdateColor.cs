@@ -16,7 +16,7 @@ public class UpdateColor : MonoBehaviour
         HandleWorldInstancechangedActiveColor(World.Instance.currentColor);
     }
 
-    private void OnDestroy()
+    private void OnDisable()
     {
         // The guard covers World being destroyed before this object.
         if (World._instance != null)

@@ -136,6 +136,40 @@ public class CharacterTests {
 	}
 
 	[Fact]
+	public void ASmallTurnAcrossTheWheelsLeftSideCoastsBackToTheColoursSlotAndAWheelWithNoCharacterWaits() {
+		using (var play = new Play("MainScene")) {
+			play.Do("frames 90");
+			Transform wheel = GameObject.Find("BlockManColorWheel").transform;
+			Vector2 centre = Host.PointOf(wheel.gameObject);
+			Engine.FingerDown(0, centre + new Vector2(-40, 5));
+			Engine.Step();
+			Engine.FingerMove(0, centre + new Vector2(-40, -5));
+			Engine.Step();
+			Engine.FingerUp(0, centre + new Vector2(-40, -5));
+			play.Do("frames 90");
+			Assert.Equal(0, World.Instance.currentColor);
+			Assert.Equal(90, wheel.eulerAngles.z, 1);
+			new GameObject("Wheel").AddComponent<HUDColorWheel>();
+			play.Do("frames 2");
+		}
+	}
+
+	[Fact]
+	public void ABlockSwitchTurnedOffBeforeItsFirstToggleKeepsItsStartingPose() {
+		using (var play = new Play("MainScene")) {
+			HUDBlockSwitch toggle = new GameObject("Switch").AddComponent<HUDBlockSwitch>();
+			toggle.button = new GameObject("SwitchButton");
+			toggle.fingerUpAnimation = "Up";
+			Build.Clips(toggle.button, 0.2f, "Up");
+			toggle.switchRotate = new GameObject("SwitchRotate");
+			toggle._targetCharacter = Play.Find<Character>("BlockMan");
+			play.Do("frames 1");
+			toggle.gameObject.SetActive(false);
+			Assert.Equal(0, Quaternion.Angle(Quaternion.Euler(180, 0, 0), toggle.switchRotate.transform.localRotation));
+		}
+	}
+
+	[Fact]
 	public void BlockManRefusesToWalkPastTheWorldsEdgeOrIntoAnotherCharacter() {
 		using (var play = new Play("MainScene")) {
 			Transform man = GameObject.Find("BlockMan").transform;
@@ -143,6 +177,11 @@ public class CharacterTests {
 			GameObject.Find("Stomper").transform.position = new Vector3(0, 0, 4);
 			play.Do("tap BlockManWalkButton", "frames 20");
 			Assert.Equal(new Vector3(0, 0, 3), man.position);
+			// Up on a stack, with the other on one as high in front of him.
+			for (int level = 1; level <= 3; level++) { Add(0, 3, level); Add(0, 4, level); }
+			man.position = new Vector3(0, 3, 3);
+			play.Do("tap BlockManWalkButton", "frames 20");
+			Assert.Equal(new Vector3(0, 3, 3), man.position);
 			man.position = new Vector3(29, 0, 3);
 			man.rotation = Quaternion.Euler(0, 90, 0);
 			play.Do("tap BlockManWalkButton", "frames 20", "tap BlockManWalkButton", "frames 20");
