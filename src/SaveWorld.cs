@@ -36,6 +36,10 @@ public class SaveWorld : MonoBehaviour {
     void Load () {
         Debug.Log("Load");
         string path = Application.persistentDataPath + "/testSave.xml";
+        if (!File.Exists(path)) {
+            Debug.LogError("Couldn't find save file: " + path);
+            return;
+        }
         // The loaded container replaces the current one, and later saves write it back.
         saveContainer = TestSaveObjectContainer.Load(path);
         Describe();
@@ -72,7 +76,7 @@ public class TestSaveObjectContainer {
 
     public void SaveData (string path) {
         var serializer = new XmlSerializer(typeof(TestSaveObjectContainer));
-        using(var stream = new FileStream(path, FileMode.OpenOrCreate)) {
+        using(var stream = new FileStream(path, FileMode.Create)) {
             serializer.Serialize(stream, this);
         }
     }

@@ -104,7 +104,7 @@ public class VoxelChunk {
 		point = gameObject.transform.InverseTransformPoint(point);
 		int x = (int)point.x;
 		int z = (int)point.z;
-        if (point.x < 0 || point.x > 10 || point.z < 0 || point.z > 10) {
+        if (point.x < 0 || point.x >= 10 || point.z < 0 || point.z >= 10) {
             return 0;
         }
 		for (int height=7; height>=0; height--) {
@@ -122,7 +122,7 @@ public class VoxelChunk {
 	/// </summary>
 	public int lowestBlockHeight (Vector3 point) {
 		point = gameObject.transform.InverseTransformPoint(point);
-		if (point.x < 0 || point.x > 10 || point.z < 0 || point.z > 10) {
+		if (point.x < 0 || point.x >= 10 || point.z < 0 || point.z >= 10) {
 			return 0;
 		}
 		int x = (int)point.x;
@@ -145,7 +145,7 @@ public class VoxelChunk {
 		Vector3 point = gameObject.transform.InverseTransformPoint(position);
 		int x = (int)point.x;
 		int z = (int)point.z;
-		if (point.x < 0 || point.x > 10 || point.z < 0 || point.z > 10) {
+		if (point.x < 0 || point.x >= 10 || point.z < 0 || point.z >= 10) {
 			return gameObject.transform.TransformPoint(new Vector3(x, 0, z));
 		}
 		for (int height=7; height>=0; height--) {
@@ -223,17 +223,25 @@ public class VoxelChunk {
 	public void addBlock (Vector3 point) {
 		// heightAtPosition expects a world point, so it must run before point is made local.
 		int height = heightAtPosition(point);
+		// A full column has no layer left.
+		if (height >= VoxelRenderer.height) {
+			return;
+		}
 		point = gameObject.transform.InverseTransformPoint(point);
 		int x = (int)point.x;
 		int z = (int)point.z;
 		int key = keyForIndex(x, height, z);
 		voxelChunks.blocks[key].display = 63;
 		voxelChunks.blocks[key].type = 1;
+		UpdateShadowAtPosition(x, z);
 		RenderChunk();
 	}
 	
 	public void addBlock (Vector3 point, Block block) {
         int height = heightAtPosition(point);
+		if (height >= VoxelRenderer.height) {
+			return;
+		}
 		point = gameObject.transform.InverseTransformPoint(point);
 		int x = (int)point.x;
 		int z = (int)point.z;
@@ -261,7 +269,6 @@ public class VoxelChunk {
 		int z = (int)point.z;
 		int key = keyForIndex(x, y, z);
 		block.display = 63;
-		block.type = (byte) 3;
 		voxelChunks.blocks[key] = block;
 		UpdateShadowAtPosition(x, z);
 		RenderChunk();

@@ -126,6 +126,9 @@ public class VoxelChunks
 		this.neighbors = new byte[10*10*8*24*VoxelChunks.width*VoxelChunks.width];
 		this.shadows = new byte[100*VoxelChunks.width*VoxelChunks.width];
 		this.groundColors = new byte[60*60];
+		// DestroyChunks drops the chunk map.
+		if(this.newChunks == null)
+			this.newChunks = new Dictionary<int, VoxelChunk>();
 	
 		for(int i = 0; i < VoxelChunks.width; i++ )
 		{
@@ -159,12 +162,12 @@ public class VoxelChunks
 
 	
 	/// <summary>
-	/// Truncates toward zero. Example: x = 5.2 gives (34.7)/10 = 3, so chunk 3.
+	/// Rounds down. Example: x = 5.2 gives (34.7)/10 = 3, so chunk 3; x = -31 gives -1, no chunk.
 	/// </summary>
 	private int keyForPosition(Vector3 position)
 	{
-		var xi = (int)((position.x+29.5f) / 10);
-		var zi = (int)((position.z+29.5f) / 10);
+		var xi = (int)Mathf.Floor((position.x+29.5f) / 10);
+		var zi = (int)Mathf.Floor((position.z+29.5f) / 10);
 		
 		return xi*100+zi;
 	}

@@ -79,6 +79,9 @@ public class VoxelRenderer : MonoBehaviour {
 	public void OnDestroy()
 	{
 		this.voxelChunks = null;
+		// The chunk's own mesh, made by the first read of MeshFilter.mesh.
+		MeshFilter filter = gameObject.GetComponent<MeshFilter>();
+		if(filter != null) Destroy(filter.sharedMesh);
 	}
 
 	
@@ -202,8 +205,7 @@ public class VoxelRenderer : MonoBehaviour {
 						voxel.display = voxel.display | (int)BlockDisplay.showBack;
 					}
 					
-					// A block in the top layer gets no top face from this check.
-					if((y == height || (y < height-1 && this.voxelChunks.blocks[keyForIndex(x, y+1, z)].type == 0)))
+					if((y == height-1 || (y < height-1 && this.voxelChunks.blocks[keyForIndex(x, y+1, z)].type == 0)))
 					{
 						voxel.display = voxel.display | (int)BlockDisplay.showTop;
 					}

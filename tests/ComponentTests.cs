@@ -65,11 +65,12 @@ public class ComponentTests {
 			Assert.All(blocks, b => Assert.True(Mathf.Abs(b.transform.position.x) >= 10 && Mathf.Abs(b.transform.position.z) >= 10));
 			SingleBlock block = blocks[0];
 			block.transform.position = new Vector3(5, 2, 5);
-			block.block = new Block { type = 3 };
+			block.block = new Block { type = 5 };
 			block.moveDownOne(0);
 			play.Do("frames 12");
 			Assert.False(block.gameObject.activeSelf);
 			Assert.Equal(1, World.Instance.blockHeightForPosition(new Vector3(5, 0, 5)));
+			Assert.Equal(5, World.Instance.chunks.blocks[(34 * 60 + 34) * 8].type);
 		}
 	}
 

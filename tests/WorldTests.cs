@@ -59,6 +59,22 @@ public class WorldTests {
 	}
 
 	[Fact]
+	public void AFullColumnTakesNoFurtherBlockAndTheChunksCanBeMadeAgainAfterDestroyChunks() {
+		using (var play = new Play("MainScene")) {
+			play.Do("frames 5");
+			Vector3 column = new Vector3(0, 0, 3), next = new Vector3(1, 0, 3);
+			for (int level = 0; level < 8; level++) World.Instance.addBlockAtPosition(column, 5, level);
+			World.Instance.addBlockAtPosition(column, new Block { type = 2 });
+			Assert.Equal(8, World.Instance.blockHeightForPosition(column));
+			Assert.Equal(0, World.Instance.blockHeightForPosition(next));
+			VoxelChunks chunks = World.Instance.chunks;
+			chunks.DestroyChunks();
+			chunks.initChunks();
+			Assert.Equal(0, chunks.blockHeightForPosition(column));
+		}
+	}
+
+	[Fact]
 	public void ASavedLevelReopensFromItsTileAsItWasAndTheNewLevelTileOpensANewWorld() {
 		using (var play = new Play("MainScene")) {
 			play.Do("frames 5", "tap BlockManJumpButton", "frames 30", "drag BlockManColorWheel -55 23 40", "frames 30", "tap PaintMan");
