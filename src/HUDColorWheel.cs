@@ -11,7 +11,7 @@ public class HUDColorWheel : HUDModuleBase {
 	private float spinSpeed = 0f;
 	private Quaternion target;
 	private bool isSnapping = false;
-	private int currentAngleIndex;// 004 index sound for coloring wheel
+	private int currentAngleIndex;// index sound for coloring wheel
 	private float lastSpinSpeed;
 	private float spinTime;
 	
@@ -107,8 +107,8 @@ public class HUDColorWheel : HUDModuleBase {
 		
 		spinTime += Time.deltaTime;
 		// The win sound plays once, when a coast of over a second drops below 0.05.
-		if (Mathf.Abs(lastSpinSpeed) >= 0.05f && Mathf.Abs(spinSpeed) < 0.05f && spinTime>1f) {//003 wheel has spun to a full stop
-			AudioManager.Play("colorwheelWin", false);//004 playing win sound
+		if (Mathf.Abs(lastSpinSpeed) >= 0.05f && Mathf.Abs(spinSpeed) < 0.05f && spinTime>1f) {// wheel has spun to a full stop
+			AudioManager.Play("colorwheelWin", false);// playing win sound
 		}
 		lastSpinSpeed = spinSpeed;
 		if (isDragging || Mathf.Abs(spinSpeed) < 0.05f) //stop counting spin time
