@@ -149,9 +149,9 @@ public class Character : MonoBehaviour
     {
         float dirAngle = angleForDirection(d);
         float charAngle = characterModel.transform.rotation.eulerAngles.y;
-        // Degrees to radians, using a literal pi rather than Mathf.Deg2Rad. Example: model yaw 90
-        // plus "left" (-90) gives 0, so the result is (0, 0, 1).
-        float totalAngle = (dirAngle + charAngle) * 3.1415927f / 180;
+        // Degrees to radians. Example: model yaw 90 plus "left" (-90) gives 0, so the result is
+        // (0, 0, 1).
+        float totalAngle = (dirAngle + charAngle) * Mathf.PI / 180;
 
         // X takes the sine and Z the cosine, so a yaw of 0 points along +Z, matching Unity's
         // forward axis.

@@ -625,9 +625,9 @@ public class CraneCharacter : Character
 
         // The base yaw points toward the aim. Atan2 of base minus target, negated and in degrees,
         // because Unity's Y rotation runs clockwise.
-        float angle = -Mathf.Atan2(craneBase.transform.position.z - targetPosition.z, craneBase.transform.position.x - targetPosition.x) * 180 / 3.1415927f;
+        float angle = -Mathf.Atan2(craneBase.transform.position.z - targetPosition.z, craneBase.transform.position.x - targetPosition.x) * 180 / Mathf.PI;
 
-        craneBase.transform.rotation = Quaternion.Euler(new Vector3(0, angle - 0, 0));
+        craneBase.transform.rotation = Quaternion.Euler(new Vector3(0, angle, 0));
 
         pos = aim.transform.position;
         // The follow object eases toward 2.3 units above the aim at rate 4, so the camera vertical
@@ -766,7 +766,7 @@ public class CraneCharacter : Character
         targetPosition.x += 0.5f;
         targetPosition.z += 0.5f;
 
-        float angle = Mathf.Atan2(craneBase.transform.position.z - targetPosition.z, craneBase.transform.position.x - targetPosition.x) * 180 / 3.1415927f;
+        float angle = Mathf.Atan2(craneBase.transform.position.z - targetPosition.z, craneBase.transform.position.x - targetPosition.x) * 180 / Mathf.PI;
 
         // The base turns toward the cell centre at up to 140 degrees per second.
         craneBase.transform.rotation = Quaternion.RotateTowards(craneBase.transform.rotation, Quaternion.Euler(new Vector3(0, -angle, 0)), 20 * 7 * Time.smoothDeltaTime);

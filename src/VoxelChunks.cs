@@ -122,9 +122,9 @@ public class VoxelChunks
 	/// </summary>
 	public void initChunks()
 	{
-		this.blocks = new Block[10*10*8*VoxelChunks.width*VoxelChunks.width];
-		this.neighbors = new byte[10*10*8*24*VoxelChunks.width*VoxelChunks.width];
-		this.shadows = new byte[100*VoxelChunks.width*VoxelChunks.width];
+		this.blocks = new Block[VoxelRenderer.side*VoxelRenderer.side*VoxelRenderer.height*VoxelChunks.width*VoxelChunks.width];
+		this.neighbors = new byte[VoxelRenderer.side*VoxelRenderer.side*VoxelRenderer.height*24*VoxelChunks.width*VoxelChunks.width];
+		this.shadows = new byte[VoxelRenderer.side*VoxelRenderer.side*VoxelChunks.width*VoxelChunks.width];
 		this.groundColors = new byte[60*60];
 		// DestroyChunks drops the chunk map.
 		if(this.newChunks == null)
