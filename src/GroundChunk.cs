@@ -70,12 +70,12 @@ public class GroundChunk : MonoBehaviour {
 
     public void shade(int x, int z, int height) {
         // A block at height 0 gives shadow 8, and height 8 gives 0, meaning unshaded.
-        voxelChunks.shadows[x + groundOffsetX + ((z + groundOffsetY) * 60)] = (byte)(8 - (byte)height);
+        voxelChunks.shadows[x + groundOffsetX + ((z + groundOffsetY) * 60)] = (byte)(8 - height);
         CreateMesh();
     }
 
     public void removeShade(int x, int z, int height) {
-        voxelChunks.shadows[x + groundOffsetX + ((z + groundOffsetY) * 60)] = (byte)0;
+        voxelChunks.shadows[x + groundOffsetX + ((z + groundOffsetY) * 60)] = 0;
         CreateMesh();
     }
 
@@ -87,7 +87,7 @@ public class GroundChunk : MonoBehaviour {
     /// </summary>
     private void createNeighbours() {
         int width = 60;
-        byte byteValue = (byte)2;
+        byte byteValue = 2;
         // Reallocated on every call, so unshaded tiles start from 0 rather than keeping old
         // values.
         ground = new byte[10 * 10 * 4];

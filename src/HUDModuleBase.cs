@@ -46,8 +46,6 @@ public class HUDModuleBase : TouchReceiver {
 			return;
 		
 		isDisabled = false;
-		
-		isDisabled = false;
 		isShowing = true;
 		if(animationNode != null) animationNode.animation.Play(enterAnimationName);
 	}

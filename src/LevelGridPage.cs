@@ -35,8 +35,8 @@ public class LevelGridPage : MonoBehaviour
     Vector3 getLocalPosition()
     {
         int x = addedFiles % 2;
-        // (n*2)/4 equals n/2, so two columns per row, 300 units apart.
-        int y = (addedFiles * 2) / 4;
+        // Two columns per row, 300 units apart.
+        int y = addedFiles / 2;
         
         return new Vector3(-150 + x * 300, 150 - y * 300);
     }

@@ -20,7 +20,7 @@ public class MenuSceneMenu : MonoBehaviour {
 		/* We want to use NGUI tools for sound, so we set the sound volume from here */
 		NGUITools.soundVolume = (PlayerPrefs.GetInt("sound_enabled", 1) == 1) ? 1f : 0f;
 		// Any stored value of 1 or more counts as sound on, so the listener is unpaused.
-		AudioListener.pause = PlayerPrefs.GetInt("sound_enabled", 1) >= 1 ? false : true;
+		AudioListener.pause = PlayerPrefs.GetInt("sound_enabled", 1) < 1;
 	}
 
 	void Start() {
@@ -138,7 +138,7 @@ public class MenuSceneMenu : MonoBehaviour {
 	/// </summary>
 	private void OnApplicationPause(bool paused) {
 		if (!paused) {
-			AudioListener.pause = PlayerPrefs.GetInt("sound_enabled", 1) >= 1 ? false : true;
+			AudioListener.pause = PlayerPrefs.GetInt("sound_enabled", 1) < 1;
 		}
 		if (paused) {
 			AudioListener.pause = true;

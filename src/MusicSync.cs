@@ -66,10 +66,10 @@ public class MusicSync : MonoBehaviour {
 
 	private void TryChangeTrack (int toTrack) {
 		// Ignores a request for the track already playing steadily or already being faded in.
-		if((_currentTrack == toTrack && !_isFading) | _toTrack == toTrack) {
+		if((_currentTrack == toTrack && !_isFading) || _toTrack == toTrack) {
 			return;
 		}
-		if (toTrack >= tracks.Length | toTrack < 0) {
+		if (toTrack >= tracks.Length || toTrack < 0) {
 			Debug.LogError ("Incorrect track number supplied: "+toTrack);
 			return;
 		}

@@ -25,7 +25,7 @@ public class SingleBlock : MonoBehaviour {
 	/// </summary>
 	public Vector2 UVoffsetForColor (int color) {
 		color -= 1;
-		float offsetX = (color % 2) * 0.5f;;
+		float offsetX = (color % 2) * 0.5f;
 		float offsetY = -0.75f;
 		if (color > 5) {
 			offsetY = 0;

@@ -13,7 +13,7 @@ public class StretchManIndicator : MonoBehaviour
 		if(shouldShow) {
 			gameObject.SetActive(true);
 		}
-		else if(!shouldShow && alpha <= 0f) {
+		else if(alpha <= 0f) {
 			gameObject.SetActive(false);
 		}
 

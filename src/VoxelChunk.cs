@@ -336,7 +336,6 @@ public class VoxelChunk {
         voxelChunks = null;
 		voxelRenderer = null;
 		groundChunk = null;
-		voxelChunks = null;
 	}
 
 }

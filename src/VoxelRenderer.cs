@@ -175,7 +175,7 @@ public class VoxelRenderer : MonoBehaviour {
 					for(int i = 0; i < 24; i ++)
 					{
 						// The bytes are reset first because the weights below accumulate.
-						this.voxelChunks.neighbors[start + i] = (byte)0;
+						this.voxelChunks.neighbors[start + i] = 0;
 					}
 					
 					
@@ -416,9 +416,9 @@ public class VoxelRenderer : MonoBehaviour {
 		List<int> newTriangles = new List<int>();
 		List<Color> newColors = new List<Color>();
 		
-		for (int x=0; x<0+side; x++) {
+		for (int x=0; x<side; x++) {
 			for (int y=0; y<height; y++) {
-				for (int z=0; z<0+side; z++) {
+				for (int z=0; z<side; z++) {
 					
 					var key = keyForIndex(x, y, z);
 					
@@ -445,10 +445,10 @@ public class VoxelRenderer : MonoBehaviour {
 					{
 						// Bottom faces use a constant shade of 4 instead of neighbour data.
 						BlockHelper.AddBottomSide(newVertices, newTriangles, newUV, x, y, z, voxel.type, newColors, 
-						                          (byte)4, 
-						                          (byte)4, 
-						                          (byte)4, 
-						                          (byte)4);
+						                          4, 
+						                          4, 
+						                          4, 
+						                          4);
 					}					
 					
 					if((voxel.display & (int)BlockDisplay.showRight) != 0)
