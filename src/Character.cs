@@ -96,7 +96,7 @@ public class Character : MonoBehaviour
         characterIndicator.SetActive(false);
     }
 
-    public virtual void didDeactivacteCharacter()
+    public virtual void didDeactivateCharacter()
     {
 
     }

@@ -17,9 +17,9 @@ public class ColorWheelMesh : MonoBehaviour {
 	}
 
 	void CreateWheel () {
-		var vertex = new List<Vector3> ();
-		var triangel = new List<int> ();
-		var color = new List<Color>();
+		var vertices = new List<Vector3> ();
+		var triangles = new List<int> ();
+		var colors = new List<Color>();
 
 		// add all slices from wheelColors
 		var sliceCount = wheelColors.Length;
@@ -30,7 +30,7 @@ public class ColorWheelMesh : MonoBehaviour {
 		foreach (Color sliceColor in wheelColors) {
 			// Angles decrease, so slices run clockwise from the start angle.
 			angle -= sliceSpanAngle;
-			addSlice (angle, sliceSpanAngle, vertex, triangel, color, sliceColor);
+			addSlice (angle, sliceSpanAngle, vertices, triangles, colors, sliceColor);
 		}
 
 		// create the mesh
@@ -43,9 +43,9 @@ public class ColorWheelMesh : MonoBehaviour {
 
 		// Clearing first avoids a size mismatch between the new vertex count and old triangles.
 		mesh.Clear ();
-		mesh.vertices = vertex.ToArray ();
-		mesh.triangles = triangel.ToArray ();
-		mesh.colors = color.ToArray ();
+		mesh.vertices = vertices.ToArray ();
+		mesh.triangles = triangles.ToArray ();
+		mesh.colors = colors.ToArray ();
 	}
 
 	/// <summary>

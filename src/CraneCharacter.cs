@@ -52,10 +52,10 @@ public class CraneCharacter : Character
     /// </summary>
     void Awake()
     {
-        GameObject Game = GameObject.Find("LevelStart");
-        if (Game != null)
+        GameObject levelStartObject = GameObject.Find("LevelStart");
+        if (levelStartObject != null)
         {
-            levelStart = Game.GetComponent<LevelStart>();
+            levelStart = levelStartObject.GetComponent<LevelStart>();
         }
     }
 
@@ -76,13 +76,13 @@ public class CraneCharacter : Character
 
         for (int i = 0; i < legTargets.Length; i++)
         {
-            GameObject tar = legTargets[i];
-            legStartPositions[i] = tar.transform.localPosition;
-            lerpPositions[i] = tar.transform.position;
+            GameObject legTarget = legTargets[i];
+            legStartPositions[i] = legTarget.transform.localPosition;
+            lerpPositions[i] = legTarget.transform.position;
 
             // Detached so that leg targets stay planted in world space while the body moves. This
             // must come after the local positions are recorded.
-            tar.transform.parent = null;
+            legTarget.transform.parent = null;
         }
 
         // These are tall bounds so that another character's upward ray anywhere under the crane's
@@ -460,13 +460,13 @@ public class CraneCharacter : Character
             yield return new WaitForEndOfFrame();
         }
 
-        CraneBlock sb = carriedBlock.GetComponent<CraneBlock>();
+        CraneBlock craneBlock = carriedBlock.GetComponent<CraneBlock>();
 
         AudioManager.Play("blockPlaced1");
 
         // The world block is added before the visual is destroyed, so the cell is never shown as
         // empty.
-        World.Instance.addBlockAtPosition(aim.transform.position, sb.block);
+        World.Instance.addBlockAtPosition(aim.transform.position, craneBlock.block);
 
         Destroy(carriedBlock);
 
@@ -719,7 +719,7 @@ public class CraneCharacter : Character
     {
         for (int i = 0; i < legTargets.Length; i++)
         {
-            GameObject tar = legTargets[i];
+            GameObject legTarget = legTargets[i];
 
             float dist = Vector3.Distance(IKNodes[i].transform.position, lerpPositions[i]);
 
@@ -755,7 +755,7 @@ public class CraneCharacter : Character
                 lerpPositions[i] = lerpPositions[i] + direction * 1.2f;
             }
 
-            tar.transform.position = Vector3.MoveTowards(tar.transform.position, lerpPositions[i], 20 * Time.deltaTime);
+            legTarget.transform.position = Vector3.MoveTowards(legTarget.transform.position, lerpPositions[i], 20 * Time.deltaTime);
         }
     }
 

@@ -40,16 +40,16 @@ public class GridPagination : MonoBehaviour {
     {
         // Children are collected first because Destroy during iteration over childCount would skew
         // the loop.
-        ArrayList odlIndicators = new ArrayList();
+        ArrayList oldIndicators = new ArrayList();
         for(int i = 0 ; i < indicators.transform.childCount; i ++) {
-            odlIndicators.Add(indicators.transform.GetChild(i).gameObject);
+            oldIndicators.Add(indicators.transform.GetChild(i).gameObject);
         }
         
-        foreach(GameObject gameObject in odlIndicators) {
+        foreach(GameObject gameObject in oldIndicators) {
             Destroy(gameObject);
         }
         
-        odlIndicators.Clear();
+        oldIndicators.Clear();
         
         for(int i = 0 ; i < _totalPages; i ++) {
             GameObject newIndicator = (GameObject)Instantiate(Resources.Load("Menu/Grid/PaginationIndicator", typeof(GameObject)));

@@ -87,7 +87,7 @@ public class GroundChunk : MonoBehaviour {
     /// </summary>
     private void createNeighbours() {
         int width = 60;
-        byte byteValue = 2;
+        byte neighbourShade = 2;
         // Reallocated on every call, so unshaded tiles start from 0 rather than keeping old
         // values.
         ground = new byte[10 * 10 * 4];
@@ -106,36 +106,36 @@ public class GroundChunk : MonoBehaviour {
                 // Bounds checks skip neighbours outside 0 to 59. The z bound reuses width, so the
                 // grid is treated as 60 by 60.
                 if (worldX > 0 && voxelChunks.shadows[(worldX - 1) + ((worldZ) * width)] > 0) {
-                    ground[index] += byteValue;
-                    ground[index + 1] += byteValue;
+                    ground[index] += neighbourShade;
+                    ground[index + 1] += neighbourShade;
                 }
                 if (worldX < (width - 1) && voxelChunks.shadows[(worldX + 1) + ((worldZ) * width)] > 0) {
-                    ground[index + 2] += byteValue;
-                    ground[index + 3] += byteValue;
+                    ground[index + 2] += neighbourShade;
+                    ground[index + 3] += neighbourShade;
                 }
                 if (worldZ > 0 && voxelChunks.shadows[(worldX) + ((worldZ - 1) * width)] > 0) {
-                    ground[index +  0] += byteValue;
-                    ground[index +  3] += byteValue;
+                    ground[index +  0] += neighbourShade;
+                    ground[index +  3] += neighbourShade;
                 }
                 if (worldZ < (width - 1) && voxelChunks.shadows[(worldX) + ((worldZ + 1) * width)] > 0) {
-                    ground[index +  1] += byteValue;
-                    ground[index +  2] += byteValue;
+                    ground[index +  1] += neighbourShade;
+                    ground[index +  2] += neighbourShade;
                 }
 
                 if (worldX < (width - 1) && worldZ < (width - 1) && voxelChunks.shadows[(worldX + 1) + ((worldZ + 1) * width)] > 0) {
-                    ground[index +  2] += byteValue;
+                    ground[index +  2] += neighbourShade;
                 }
 
                 if (worldX > 0 && worldZ < (width - 1) && voxelChunks.shadows[(worldX - 1) + ((worldZ + 1) * width)] > 0) {
-                    ground[index +  1] += byteValue;
+                    ground[index +  1] += neighbourShade;
                 }
 
                 if (worldX < (width - 1) && worldZ > 0 && voxelChunks.shadows[(worldX + 1) + ((worldZ - 1) * width)] > 0) {
-                    ground[index +  3] += byteValue;
+                    ground[index +  3] += neighbourShade;
                 }
 
                 if (worldX > 0 && worldZ > 0 && voxelChunks.shadows[(worldX - 1) + ((worldZ - 1) * width)] > 0) {
-                    ground[index +  0] += byteValue;
+                    ground[index +  0] += neighbourShade;
                 }
             }
         }

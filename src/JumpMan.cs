@@ -140,29 +140,29 @@ public class JumpMan : Character {
 	/// levels above that are ignored so overhangs do not count as ground.
 	/// </summary>
 	int heightForTarget(Vector3 target, int currentHeight) {
-		int ans = 0;
+		int highestLevel = 0;
 		
 		for (int i = 1; i <= currentHeight + 2; i++) {
 			if (World.Instance.hasBlockAtPosition (target, i)) {
-				ans = i;
+				highestLevel = i;
 			}
 		}
 		
-		return ans;
+		return highestLevel;
 	}
 	
 	int currentHeight() {
-		int answ = 0;
+		int level = 0;
 		for (int i = 1; i <= 7; i++) {
 			if (World.Instance.hasBlockAtPosition(transform.position, i)) {
-				answ = i;
+				level = i;
 			}
 		}
 		
 		// The loop result is overwritten; the height comes only from the rounded y position.
-		answ = Mathf.RoundToInt(transform.position.y);
+		level = Mathf.RoundToInt(transform.position.y);
 		
-		return answ;
+		return level;
 	}
 
 	IEnumerator doTurn(int anim) {
@@ -347,12 +347,12 @@ public class JumpMan : Character {
 						animation.Stop("JumpUpFinish");
 				}
 				
-				Vector3 tm = transform.position;
+				Vector3 position = transform.position;
 				// The body is raised only after the animation so the placed block ends up
 				// underneath.
-				tm.y++;
+				position.y++;
 				
-				transform.position = tm;
+				transform.position = position;
 				
 				resetTransform();
 				GoToIdle();
@@ -609,8 +609,8 @@ public class JumpMan : Character {
 	bool canGoTo(Vector3 candidateTarget) {
 		// Tests only against other characters, with their bounds and its own centered at y 0, so
 		// height differences are ignored.
-		Bounds bookmarkBounds = bounds;
-		bookmarkBounds.center = new Vector3(candidateTarget.x, 0f, candidateTarget.z);
+		Bounds candidateBounds = bounds;
+		candidateBounds.center = new Vector3(candidateTarget.x, 0f, candidateTarget.z);
 		foreach (Character character in allCharacters) {
 			if ( character == this ) {
 				continue;
@@ -618,7 +618,7 @@ public class JumpMan : Character {
 			Bounds characterBounds = character.bounds;
 			characterBounds.center = new Vector3(character.transform.position.x, 0f, character.transform.position.z);
 
-			if ( characterBounds.Intersects(bookmarkBounds) ) {
+			if ( characterBounds.Intersects(candidateBounds) ) {
 				return false;
 			}
 		}

@@ -64,12 +64,12 @@ public class LevelGridPage : MonoBehaviour
             // The preview is read from the level path plus ".png" as a file URL.
             string imagePath = "file:///" + path + ".png";
 
-            WWW t_load = new WWW(imagePath);
-            while(!t_load.isDone) {
+            WWW load = new WWW(imagePath);
+            while(!load.isDone) {
                 yield return new WaitForEndOfFrame();
             }
-            img = t_load.texture;            
-            t_load.Dispose();
+            img = load.texture;            
+            load.Dispose();
         } else {
             img = (Texture2D)Instantiate(Resources.Load("Textures/grid_item_new", typeof(Texture2D)));
         }

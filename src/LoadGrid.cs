@@ -44,14 +44,14 @@ public class LoadGrid : MonoBehaviour {
 	}
 
   private void addFile(string path, string boxName) {
-    GameObject temp = (GameObject)GameObject.Instantiate(Resources.Load("GUI/"+boxName, typeof(GameObject)));
-    temp.transform.parent = gameObject.transform;
+    GameObject box = (GameObject)GameObject.Instantiate(Resources.Load("GUI/"+boxName, typeof(GameObject)));
+    box.transform.parent = gameObject.transform;
     
     // Placement here is provisional; UITable.Reposition lays boxes out afterward.
-    temp.transform.position = Vector3.right * addedFiles;
-    temp.transform.localScale = Vector3.one;
-    temp.name = "Child " + addedFiles;
-		GameObject targetItem = temp.transform.FindChild("Button").gameObject;
+    box.transform.position = Vector3.right * addedFiles;
+    box.transform.localScale = Vector3.one;
+    box.name = "Child " + addedFiles;
+		GameObject targetItem = box.transform.FindChild("Button").gameObject;
     targetItem.GetComponent<LoadLevelButton>().level = path;
 
     if(path != null)
@@ -68,17 +68,17 @@ public class LoadGrid : MonoBehaviour {
     path = "file:///"+path+".png";
 
     Debug.Log("Loading: "+path);
-    WWW t_load = new WWW (path);
+    WWW load = new WWW (path);
  
-    while (!t_load.isDone) {
+    while (!load.isDone) {
       yield return new WaitForEndOfFrame();
     }
     Debug.Log("DID LOAD");
 
     // The texture is resized to the loaded image's size by LoadImageIntoTexture.
     Texture2D img = new Texture2D(512, 512, TextureFormat.ARGB32, true);
-    t_load.LoadImageIntoTexture(img);
-    t_load.Dispose();
+    load.LoadImageIntoTexture(img);
+    load.Dispose();
 
     UITexture ut = NGUITools.AddWidget<UITexture>(targetItem);
     ut.material.mainTexture = img;

@@ -102,15 +102,15 @@ public class PaintCharacter : Character {
 		rotationColTarget.y = 0.0f;
 		rotationY.transform.rotation = Quaternion.LookRotation(rotationColTarget - rotationY.transform.position);
 
-		Vector3[] spl = new Vector3[3];
-		spl[0] = shotParticleSystem.transform.position;
-		spl[1] = (aim.transform.position + transform.position) * 0.5f + Vector3.up * PaintManShot.shotHeight;
-		spl[2] = aim.transform.position;
+		Vector3[] shotPath = new Vector3[3];
+		shotPath[0] = shotParticleSystem.transform.position;
+		shotPath[1] = (aim.transform.position + transform.position) * 0.5f + Vector3.up * PaintManShot.shotHeight;
+		shotPath[2] = aim.transform.position;
 		// Tilts the barrel toward a point 10% along the same three-point curve the shot uses, so
 		// it matches the arc.
-		Vector3 delta = PaintManShot.CatmullRomStep(0.1f, spl);
-		Quaternion rotatinRotationTarget = Quaternion.LookRotation(delta - rotationX.transform.position);
-		rotationX.transform.localRotation = Quaternion.Euler(rotatinRotationTarget.eulerAngles.x, 0, 0);
+		Vector3 delta = PaintManShot.CatmullRomStep(0.1f, shotPath);
+		Quaternion barrelRotationTarget = Quaternion.LookRotation(delta - rotationX.transform.position);
+		rotationX.transform.localRotation = Quaternion.Euler(barrelRotationTarget.eulerAngles.x, 0, 0);
 
 		UpdateAimPosition();
 

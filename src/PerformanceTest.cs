@@ -18,8 +18,8 @@ public class PerformanceTest : MonoBehaviour {
           Mathf.Abs(j) < 10)
         { continue;}
         totalBlocks++;
-        GameObject temp = (GameObject)GameObject.Instantiate(Resources.Load("BuildingObjects/Block", typeof(GameObject)));
-        temp.transform.position = new Vector3(i,0,j);
+        GameObject block = (GameObject)GameObject.Instantiate(Resources.Load("BuildingObjects/Block", typeof(GameObject)));
+        block.transform.position = new Vector3(i,0,j);
       }
       // Checked only after a full row, so the count can pass max by up to one row.
       if(totalBlocks > max) {break;}

@@ -36,9 +36,9 @@ public class VoxelChunk {
 		gameObject.transform.parent = worldHolder.transform;
         voxelRenderer.voxelChunks = voxelChunks;
         
-        voxelRenderer.groundOffsetX = voxelOffsetX;
-        voxelRenderer.groundOffsetY = voxelOffsetY;
-		voxelRenderer.groundOffsetZ = voxelOffsetZ;
+        voxelRenderer.voxelOffsetX = voxelOffsetX;
+        voxelRenderer.voxelOffsetY = voxelOffsetY;
+		voxelRenderer.voxelOffsetZ = voxelOffsetZ;
 		
 		voxelRenderer.Initialize();
 		

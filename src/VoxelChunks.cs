@@ -27,7 +27,7 @@ public class VoxelChunks
 	[XmlArray("Blocks"), XmlArrayItem("Block")]
 	public byte[] blockSave;
 	
-	private Dictionary<int, VoxelChunk> newChunks = new Dictionary<int, VoxelChunk>();
+	private Dictionary<int, VoxelChunk> chunks = new Dictionary<int, VoxelChunk>();
 
 	/// <summary>
 	/// Registers the chunk at grid cell (x, z), with x and z in 0..width-1. The key is x*100+z, so
@@ -36,24 +36,24 @@ public class VoxelChunks
 	/// </summary>
 	public void addChunkAtPosition(int x, int z)
 	{
-		var voxelRenderer = new VoxelChunk();
+		var chunk = new VoxelChunk();
         // Chunk x covers world x from -29.5+10x, so the six chunks together span -29.5..30.5.
         // keyForPosition inverts this.
-        voxelRenderer.position = new Vector3(-29.5f+ x * 10, 0, -29.5f+z * 10);
-        voxelRenderer.name = "Chunk " + x + "-" + z;
+        chunk.position = new Vector3(-29.5f+ x * 10, 0, -29.5f+z * 10);
+        chunk.name = "Chunk " + x + "-" + z;
 		
-		newChunks.Add(x * 100 + z, voxelRenderer);
+		chunks.Add(x * 100 + z, chunk);
 		
-		voxelRenderer.voxelChunks = this;
+		chunk.voxelChunks = this;
 		// Chunk-major offset, one chunk being 10*10*8 = 800 cells. Example: chunk (1,2) starts at
 		// (1*6+2)*800 = 6400.
-		voxelRenderer.offset = (x * VoxelChunks.width + z) * VoxelRenderer.side * VoxelRenderer.side * VoxelRenderer.height;
-		voxelRenderer.groundOffsetX = x * VoxelRenderer.side;
-		voxelRenderer.groundOffsetY = z * VoxelRenderer.side;
-		voxelRenderer.voxelOffsetX = x * VoxelRenderer.side;
-		voxelRenderer.voxelOffsetY = 0;
-		voxelRenderer.voxelOffsetZ = z * VoxelRenderer.side;
-		voxelRenderer.initialize();
+		chunk.offset = (x * VoxelChunks.width + z) * VoxelRenderer.side * VoxelRenderer.side * VoxelRenderer.height;
+		chunk.groundOffsetX = x * VoxelRenderer.side;
+		chunk.groundOffsetY = z * VoxelRenderer.side;
+		chunk.voxelOffsetX = x * VoxelRenderer.side;
+		chunk.voxelOffsetY = 0;
+		chunk.voxelOffsetZ = z * VoxelRenderer.side;
+		chunk.initialize();
 	}
 	
 
@@ -65,13 +65,13 @@ public class VoxelChunks
 	/// </summary>
 	public void DestroyChunks()
 	{
-		foreach (KeyValuePair<int, VoxelChunk> pair in newChunks)
+		foreach (KeyValuePair<int, VoxelChunk> pair in chunks)
         {
 			pair.Value.DestroyChunk();
 		}
 		
-		newChunks.Clear ();
-		newChunks = null;
+		chunks.Clear ();
+		chunks = null;
 		blockSave = null;
 		shadows = null;
 		blocks = null;
@@ -110,7 +110,7 @@ public class VoxelChunks
 		
 		// Iterates over a snapshot taken by ToList, so the loop is not disturbed if the map
 		// changes while chunks render.
-		foreach (KeyValuePair<int, VoxelChunk> pair in newChunks.ToList())
+		foreach (KeyValuePair<int, VoxelChunk> pair in chunks.ToList())
         {
 			pair.Value.RenderChunk();
 		}
@@ -127,8 +127,8 @@ public class VoxelChunks
 		this.shadows = new byte[VoxelRenderer.side*VoxelRenderer.side*VoxelChunks.width*VoxelChunks.width];
 		this.groundColors = new byte[60*60];
 		// DestroyChunks drops the chunk map.
-		if(this.newChunks == null)
-			this.newChunks = new Dictionary<int, VoxelChunk>();
+		if(this.chunks == null)
+			this.chunks = new Dictionary<int, VoxelChunk>();
 	
 		for(int i = 0; i < VoxelChunks.width; i++ )
 		{
@@ -176,9 +176,9 @@ public class VoxelChunks
 	{
 		var key = keyForPosition(position);
 		
-		if(newChunks.ContainsKey(key))
+		if(chunks.ContainsKey(key))
 		{
-			return newChunks[key];	
+			return chunks[key];	
 		}
 
 		return null;
@@ -297,13 +297,13 @@ public class VoxelChunks
 		if(ch == null)
 			return new Block();
 		
-		var renderer = ch.removeBlockAtPosition(position);
+		var block = ch.removeBlockAtPosition(position);
 
 
 		UpdateVoxelChunk(position);
 
 
-		return renderer;
+		return block;
 	}
 
 	public Block removeBlockAtPosition(Vector3 position, int height)
@@ -313,13 +313,13 @@ public class VoxelChunks
 		if(ch == null)
 			return new Block();
 		
-		var renderer = ch.removeBlockAtPosition(position, height);
+		var block = ch.removeBlockAtPosition(position, height);
 
 		
 		UpdateVoxelChunk(position);
 		
 		
-		return renderer;
+		return block;
 	}
 
 	public void BreakBottomBlock(Vector3 position)

@@ -18,9 +18,9 @@ public class VoxelRenderer : MonoBehaviour {
 	
 	public VoxelChunks voxelChunks;
 	
-	public int groundOffsetX;
-	public int groundOffsetY;
-	public int groundOffsetZ;
+	public int voxelOffsetX;
+	public int voxelOffsetY;
+	public int voxelOffsetZ;
 	
 	
 	void Start () {
@@ -61,13 +61,13 @@ public class VoxelRenderer : MonoBehaviour {
 	
 	/// <summary>
 	/// Index into the world-wide arrays, laid out z-major with y fastest. Example: z=1, x=2, y=3
-	/// gives 480+16+3 = 499. The arguments are local to the chunk and are shifted by the ground
+	/// gives 480+16+3 = 499. The arguments are local to the chunk and are shifted by the voxel
 	/// offsets first.
 	/// </summary>
 	public int keyForIndex( int x, int y, int z)
 	{
-		z = (z+this.groundOffsetZ);
-		x = (x+this.groundOffsetX);
+		z = (z+this.voxelOffsetZ);
+		x = (x+this.voxelOffsetX);
 		
 		return z * 60 * VoxelRenderer.height + x * VoxelRenderer.height + y;
 	}
@@ -104,11 +104,11 @@ public class VoxelRenderer : MonoBehaviour {
 					
 					if(y > 0)
 					{
-						var known = this.keyForIndex(x, y-1, z);
+						var belowKey = this.keyForIndex(x, y-1, z);
 						
-						var vox = this.voxelChunks.blocks[known];
+						var below = this.voxelChunks.blocks[belowKey];
 						
-						if(vox.type == 0)
+						if(below.type == 0)
 						{
 							//nobody's home
 						}
@@ -116,10 +116,10 @@ public class VoxelRenderer : MonoBehaviour {
 						{
 							// This display bit is provisional. UpdateNeighbors clears and
 							// recomputes display for every filled block when rendering.
-							vox.display &= ~(int)BlockDisplay.showTop;
+							below.display &= ~(int)BlockDisplay.showTop;
 						}
 						
-						this.voxelChunks.blocks[known] = vox;
+						this.voxelChunks.blocks[belowKey] = below;
 						
 					}
 					
@@ -159,7 +159,7 @@ public class VoxelRenderer : MonoBehaviour {
 	void UpdateNeighbors()
 	{
 		const byte strength = 2;
-		var h = 60;
+		var worldWidth = 60;
 		for(int x = 0; x < side; x ++)
 		{
 			for(int y = 0; y < height; y ++)
@@ -183,8 +183,8 @@ public class VoxelRenderer : MonoBehaviour {
 					if(this.voxelChunks.blocks[key].type == 0)
 						continue;
 					
-					var zp = (z+this.groundOffsetZ);
-					var xp = (x+this.groundOffsetX);
+					var zp = (z+this.voxelOffsetZ);
+					var xp = (x+this.voxelOffsetX);
 					
 					var voxel = this.voxelChunks.blocks[key];
 					voxel.display = 0;
@@ -192,7 +192,7 @@ public class VoxelRenderer : MonoBehaviour {
 					{
 						voxel.display = voxel.display | (int)BlockDisplay.showLeft;
 					}
-					if(( xp<(h-1) && this.voxelChunks.blocks[keyForIndex(x+1, y, z)].type == 0)  || xp == (h-1))
+					if(( xp<(worldWidth-1) && this.voxelChunks.blocks[keyForIndex(x+1, y, z)].type == 0)  || xp == (worldWidth-1))
 					{
 						voxel.display = voxel.display | (int)BlockDisplay.showRight;
 					}
@@ -200,7 +200,7 @@ public class VoxelRenderer : MonoBehaviour {
 					{
 						voxel.display = voxel.display | (int)BlockDisplay.showFront;
 					}
-					if((zp < (h-1) && this.voxelChunks.blocks[keyForIndex(x, y, z+1)].type == 0) || zp == (h-1))
+					if((zp < (worldWidth-1) && this.voxelChunks.blocks[keyForIndex(x, y, z+1)].type == 0) || zp == (worldWidth-1))
 					{
 						voxel.display = voxel.display | (int)BlockDisplay.showBack;
 					}
@@ -228,7 +228,7 @@ public class VoxelRenderer : MonoBehaviour {
 						voxelChunks.neighbors[start+10] = (byte)(voxelChunks.neighbors[start+10] + strength);
 					}
 					
-					if(xp < h-1 && y < height-1 && this.voxelChunks.blocks[keyForIndex(x+1, y+1, z)].type > 0)
+					if(xp < worldWidth-1 && y < height-1 && this.voxelChunks.blocks[keyForIndex(x+1, y+1, z)].type > 0)
 					{
 						voxelChunks.neighbors[start+2] = (byte)(voxelChunks.neighbors[start+2] + strength);
 						voxelChunks.neighbors[start+3] = (byte)(voxelChunks.neighbors[start+3] + strength);
@@ -244,7 +244,7 @@ public class VoxelRenderer : MonoBehaviour {
 						voxelChunks.neighbors[start+14] = (byte)(voxelChunks.neighbors[start+14] + strength);
 					}
 					
-					if(zp < h-1 && y < height-1 && this.voxelChunks.blocks[keyForIndex(x, y+1, z+1)].type > 0)
+					if(zp < worldWidth-1 && y < height-1 && this.voxelChunks.blocks[keyForIndex(x, y+1, z+1)].type > 0)
 					{
 						voxelChunks.neighbors[start+1] = (byte)(voxelChunks.neighbors[start+1] + strength);
 						voxelChunks.neighbors[start+2] = (byte)(voxelChunks.neighbors[start+2] + strength);
@@ -261,7 +261,7 @@ public class VoxelRenderer : MonoBehaviour {
 						voxelChunks.neighbors[start+11] = (byte)(voxelChunks.neighbors[start+11] + strength);
 					}
 					
-					if(xp < h-1 && y > 0 && this.voxelChunks.blocks[keyForIndex(x+1, y-1, z)].type > 0)
+					if(xp < worldWidth-1 && y > 0 && this.voxelChunks.blocks[keyForIndex(x+1, y-1, z)].type > 0)
 					{
 						voxelChunks.neighbors[start+4] = (byte)(voxelChunks.neighbors[start+4] + strength);
 						voxelChunks.neighbors[start+7] = (byte)(voxelChunks.neighbors[start+7] + strength);
@@ -273,13 +273,13 @@ public class VoxelRenderer : MonoBehaviour {
 						voxelChunks.neighbors[start+15] = (byte)(voxelChunks.neighbors[start+15] + strength);
 					}
 					
-					if(zp < h-1 && y > 0 && this.voxelChunks.blocks[keyForIndex(x, y-1, z+1)].type > 0)
+					if(zp < worldWidth-1 && y > 0 && this.voxelChunks.blocks[keyForIndex(x, y-1, z+1)].type > 0)
 					{
 						voxelChunks.neighbors[start+16] = (byte)(voxelChunks.neighbors[start+16] + strength);
 						voxelChunks.neighbors[start+19] = (byte)(voxelChunks.neighbors[start+19] + strength);
 					}
 					
-					if(xp<h-1 && zp > 0 && this.voxelChunks.blocks[keyForIndex(x+1, y, z-1)].type > 0)
+					if(xp<worldWidth-1 && zp > 0 && this.voxelChunks.blocks[keyForIndex(x+1, y, z-1)].type > 0)
 					{
 						voxelChunks.neighbors[start+14] = (byte)(voxelChunks.neighbors[start+14] + strength);
 						voxelChunks.neighbors[start+15] = (byte)(voxelChunks.neighbors[start+15] + strength);
@@ -287,7 +287,7 @@ public class VoxelRenderer : MonoBehaviour {
 						voxelChunks.neighbors[start+4] = (byte)(voxelChunks.neighbors[start+4] + strength);
 					}
 					
-					if(xp<h-1 && zp<h-1 && this.voxelChunks.blocks[keyForIndex(x+1, y, z+1)].type > 0)
+					if(xp<worldWidth-1 && zp<worldWidth-1 && this.voxelChunks.blocks[keyForIndex(x+1, y, z+1)].type > 0)
 					{
 						voxelChunks.neighbors[start+6] = (byte)(voxelChunks.neighbors[start+6] + strength);
 						voxelChunks.neighbors[start+7] = (byte)(voxelChunks.neighbors[start+7] + strength);
@@ -295,7 +295,7 @@ public class VoxelRenderer : MonoBehaviour {
 						voxelChunks.neighbors[start+17] = (byte)(voxelChunks.neighbors[start+17] + strength);
 					}
 					
-					if(xp>0 && zp<h-1 && this.voxelChunks.blocks[keyForIndex(x-1, y, z+1)].type > 0)
+					if(xp>0 && zp<worldWidth-1 && this.voxelChunks.blocks[keyForIndex(x-1, y, z+1)].type > 0)
 					{
 						voxelChunks.neighbors[start+18] = (byte)(voxelChunks.neighbors[start+18] + strength);
 						voxelChunks.neighbors[start+19] = (byte)(voxelChunks.neighbors[start+19] + strength);
@@ -313,21 +313,21 @@ public class VoxelRenderer : MonoBehaviour {
 					
 					// Diagonal blocks one level up or down add shade to the three corners they
 					// touch.
-					if(xp<h-1 && y<height-1 && zp<h-1 && this.voxelChunks.blocks[keyForIndex(x+1, y+1, z+1)].type > 0)
+					if(xp<worldWidth-1 && y<height-1 && zp<worldWidth-1 && this.voxelChunks.blocks[keyForIndex(x+1, y+1, z+1)].type > 0)
 					{
 						voxelChunks.neighbors[start+2] = (byte)(voxelChunks.neighbors[start+2] + 2);
 						voxelChunks.neighbors[start+6] = (byte)(voxelChunks.neighbors[start+6] + 2);
 						voxelChunks.neighbors[start+17] = (byte)(voxelChunks.neighbors[start+17] + 2);
 						
 					}
-					if(xp>0 && y<height-1 && zp<h-1 && this.voxelChunks.blocks[keyForIndex(x-1, y+1, z+1)].type > 0)
+					if(xp>0 && y<height-1 && zp<worldWidth-1 && this.voxelChunks.blocks[keyForIndex(x-1, y+1, z+1)].type > 0)
 					{
 						voxelChunks.neighbors[start+1] = (byte)(voxelChunks.neighbors[start+1] + 2);
 						voxelChunks.neighbors[start+18] = (byte)(voxelChunks.neighbors[start+18] + 2);
 						voxelChunks.neighbors[start+9] = (byte)(voxelChunks.neighbors[start+9] + 2);
 					}
 					
-					if(xp<h-1 && y<height-1 && zp>0 && this.voxelChunks.blocks[keyForIndex(x+1, y+1, z-1)].type > 0)
+					if(xp<worldWidth-1 && y<height-1 && zp>0 && this.voxelChunks.blocks[keyForIndex(x+1, y+1, z-1)].type > 0)
 					{
 						voxelChunks.neighbors[start+3] = (byte)(voxelChunks.neighbors[start+3] + 2);
 						voxelChunks.neighbors[start+5] = (byte)(voxelChunks.neighbors[start+5] + 2);
@@ -341,20 +341,20 @@ public class VoxelRenderer : MonoBehaviour {
 						voxelChunks.neighbors[start+13] = (byte)(voxelChunks.neighbors[start+13] + 2);
 					}
 					
-					if(xp<h-1 && y>0 && zp<h-1 && this.voxelChunks.blocks[keyForIndex(x+1, y-1, z+1)].type > 0)
+					if(xp<worldWidth-1 && y>0 && zp<worldWidth-1 && this.voxelChunks.blocks[keyForIndex(x+1, y-1, z+1)].type > 0)
 					{
 						voxelChunks.neighbors[start+16] = (byte)(voxelChunks.neighbors[start+16] + 2);
 						
 						voxelChunks.neighbors[start+7] = (byte)(voxelChunks.neighbors[start+7] + 2);
 					}
 					
-					if(xp>0 && y>0 && zp<h-1 && this.voxelChunks.blocks[keyForIndex(x-1, y-1, z+1)].type > 0)
+					if(xp>0 && y>0 && zp<worldWidth-1 && this.voxelChunks.blocks[keyForIndex(x-1, y-1, z+1)].type > 0)
 					{
 						voxelChunks.neighbors[start+19] = (byte)(voxelChunks.neighbors[start+19] + 2);
 						voxelChunks.neighbors[start+8] = (byte)(voxelChunks.neighbors[start+8] + 2);
 					}
 					
-					if(xp<h-1 && y>0 && zp>0 && this.voxelChunks.blocks[keyForIndex(x+1, y-1, z-1)].type > 0)
+					if(xp<worldWidth-1 && y>0 && zp>0 && this.voxelChunks.blocks[keyForIndex(x+1, y-1, z-1)].type > 0)
 					{
 						voxelChunks.neighbors[start+4] = (byte)(voxelChunks.neighbors[start+4] + 2);
 						
@@ -497,21 +497,21 @@ public class VoxelRenderer : MonoBehaviour {
 			filter = gameObject.AddComponent<MeshFilter>();
 		}
 		
-		Mesh msh = filter.mesh;
+		Mesh mesh = filter.mesh;
 		
-		if(msh == null)
+		if(mesh == null)
 		{
-			msh = new Mesh();
-			filter.mesh = msh;
+			mesh = new Mesh();
+			filter.mesh = mesh;
 		}
 		
 		// Clear runs first, so the new triangle indices are not checked against the previous
 		// vertex count.
-		msh.Clear();
-		msh.vertices = newVertices.ToArray();
-		msh.triangles = newTriangles.ToArray();
-		msh.uv = newUV.ToArray();
-		msh.colors = newColors.ToArray();
+		mesh.Clear();
+		mesh.vertices = newVertices.ToArray();
+		mesh.triangles = newTriangles.ToArray();
+		mesh.uv = newUV.ToArray();
+		mesh.colors = newColors.ToArray();
 	}
 	
 	public void RenderChunk ()

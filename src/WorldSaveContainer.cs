@@ -54,9 +54,9 @@ public class WorldSaveContainer {
 			cp.position = c.transform.position;
 			cp.rotation = c.transform.rotation;
 
-			NamedPosition kvp = new NamedPosition { Key = c.name, Value = cp };
+			NamedPosition namedPosition = new NamedPosition { Key = c.name, Value = cp };
 
-			characterPositions.Add (kvp);
+			characterPositions.Add (namedPosition);
 		}
 
 		// selected
@@ -75,14 +75,14 @@ public class WorldSaveContainer {
 	private void UnSerializeCharacterPositions () {
 
 		// restore all the character positions
-		foreach (var kvp in characterPositions) {
-			var c = GameObject.Find (kvp.Key);
+		foreach (var namedPosition in characterPositions) {
+			var c = GameObject.Find (namedPosition.Key);
 			if (c == null) {
 				continue;
 			}
 
-			c.transform.position = kvp.Value.position;
-			c.transform.rotation = kvp.Value.rotation;
+			c.transform.position = namedPosition.Value.position;
+			c.transform.rotation = namedPosition.Value.rotation;
 		}
 	}
 
