@@ -182,8 +182,8 @@ public class VoxelChunk {
 		point = gameObject.transform.InverseTransformPoint(point);
 		int x = (int)point.x;
 		int z = (int)point.z;
-		int d = height - 1;
-		int key = keyForIndex(x, d, z);
+		int layer = height - 1;
+		int key = keyForIndex(x, layer, z);
 		if (voxelChunks.blocks[key].type > 0) {
 			Block block = voxelChunks.blocks[key];
 			voxelChunks.blocks[key].type = 0;
